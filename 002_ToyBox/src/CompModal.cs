@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ToyBox;
+
+/// <summary>
+/// Adds nothing to ModalController.
+/// </summary>
+public class CompModal : ModalController
+{
+}
