@@ -92,7 +92,7 @@ public class AccessContainer {
     }
 
     public virtual string GetUrl() {
-        return "https://game-api.example/" + container.url;
+        return (Environment.GetEnvironmentVariable("TOYBOX_API_URL") ?? "https://game-api.example/") + container.url;
     }
 
     public virtual void ErrorResponse(object response) {

@@ -111,7 +111,7 @@ public class ContentManager : MonoBehaviour
         }
         
         //コンプ時にコンプ制作のdiologを開くボタンをtrueにする
-        if( userCompCharaNum == MAX_CHARCTER_NUM )
+        if( userCompCharaNum == Singleton<UserData>.Instance.userCollectionData.Count )
         {
             compButton.SetActive( true );
         }

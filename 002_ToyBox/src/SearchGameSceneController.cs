@@ -861,6 +861,7 @@ public class SearchGameSceneController : SceneController
             }
             else
             {
+                buddyScoreViewer.SetScore(TotalBuddyCount);
                 ExecSceneFadeIn();
                 PhaseTransition(new SearchPhase(this));
                 buttons.SetStageButtonActive(false);

@@ -1,0 +1,26 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// おそうじロボが近づいてきたことを知らせるバナー
+/// </summary>
+public class EnemyEncountBanner : BannerController
+{
+    [SerializeField]
+    [Header("表示する秒数")]
+    private float displaySeconds = 2.0f;
+
+    protected override void OnAfterOpen()
+    {
+        StartCoroutine(HideAfterDisplay());
+    }
+
+    /// <summary>
+    /// 表示する秒数が過ぎたら閉じる
+    /// </summary>
+    private IEnumerator HideAfterDisplay()
+    {
+        yield return new WaitForSeconds(displaySeconds);
+        Hide();
+    }
+}
