@@ -17,6 +17,7 @@ public class StorySceneController : SceneController
         {
             skipButtonObj.SetActive(false);
         }
+        ExecSceneFadeIn();
     }
 
     public void SearchGameSceneTransition()

@@ -25,5 +25,10 @@ public static class StartUpScene
         B.Add<ConnectWaitingAnimation>(waiting.gameObject, ("image", waiting));
         waiting.gameObject.SetActive(false);
         B.Add<NetworkController>(network, ("connectingView", waiting.gameObject));
+
+        // The frame over every scene; ScreenFrameController keeps it across scenes.
+        var frame = B.UI("ScreenFrame", null, typeof(Canvas));
+        B.Image("Frame", frame, "screen_frame");
+        B.Add<ScreenFrameController>(frame, ("canvas", frame));
     }
 }

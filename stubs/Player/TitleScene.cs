@@ -19,7 +19,7 @@ public static class TitleScene
         {
             var modal = B.Modal<UserTermsYesNoModal>("UserTermsYesNoModal", out var panel);
             B.Text("Title", panel, Define.MODAL_TEXT_USER_TERMS);
-            B.Set(modal, "mainText", B.Text("Terms", panel));
+            B.Set(modal, "mainText", B.UI("Terms", panel, typeof(TextCustom)));
             B.Set(modal, "yesButton", B.Button("YesButton", panel, "button_agree"));
             return modal.gameObject;
         });
@@ -28,7 +28,7 @@ public static class TitleScene
         {
             var modal = B.Modal<UserTermsModal>("UserTermsModal", out var panel);
             B.Text("Title", panel, Define.MODAL_TEXT_USER_TERMS);
-            B.Set(modal, "mainText", B.Text("Terms", panel));
+            B.Set(modal, "mainText", B.UI("Terms", panel, typeof(TextCustom)));
             B.Set(modal, "closeButton", B.Button("CloseButton", panel, "button_close"));
             return modal.gameObject;
         });
@@ -48,8 +48,14 @@ public static class TitleScene
             ("stage_3", B.Sprite(Define.TITLE_UI_PATH + "title_stage3")), ("stage_4", B.Sprite(Define.TITLE_UI_PATH + "title_stage4")),
             ("titlePrefabs", titlePrefabs));
 
+        // The halo behind the logo (its animator state sets "onDisplay"); the logo shines with a sound a second after it shows.
+        var halo = B.Image("Halo", safeArea, Define.TITLE_UI_PATH + "title_halo").gameObject.AddComponent<Animator>();
+        halo.AddState("Halo", 1f, "Halo");
+        halo.AddBehaviour("Halo", ScriptableObject.CreateInstance<OnDisplayHalo>());
+
         // The logo fades in over the background; once it is opaque the tap area shows.
         var logo = B.Image("TitleLogo", safeArea, Define.TITLE_UI_PATH + "title_logo", 0f);
+        B.Add<SeShine>(logo.gameObject);
         var tapArea = B.Button("TapArea", safeArea);
         B.Add<TitleAlphaController>(logo.gameObject, ("triggerObject", background.gameObject), ("opacity", 1f), ("speed", 2f));
         B.Add<ActiveController>(logo.gameObject, ("target", tapArea.gameObject), ("triggerObject", logo.gameObject));

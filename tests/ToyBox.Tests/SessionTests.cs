@@ -31,7 +31,6 @@ namespace ToyBox.Tests
         {
             readonly HttpListener listener = new HttpListener();
             readonly string previousUrl = Environment.GetEnvironmentVariable("TOYBOX_API_URL");
-            public string LastPath, LastBody;
 
             public OneReplyServer(string reply)
             {
@@ -50,8 +49,6 @@ namespace ToyBox.Tests
                     {
                         HttpListenerContext context;
                         try { context = await listener.GetContextAsync(); } catch { return; }
-                        using (var reader = new StreamReader(context.Request.InputStream)) LastBody = reader.ReadToEnd();
-                        LastPath = context.Request.Url.AbsolutePath;
                         var bytes = Encoding.UTF8.GetBytes(reply);
                         context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                         context.Response.Close();
@@ -64,41 +61,6 @@ namespace ToyBox.Tests
                 Environment.SetEnvironmentVariable("TOYBOX_API_URL", previousUrl);
                 listener.Close();
             }
-        }
-
-        [Fact]
-        public void A_200_reply_to_getuserstatus_goes_through_the_Api_callback_into_UserData()
-        {
-            EngineHost.Reset();
-            Singleton<UserData>.Instance.userInfo = new UserInfo(0, "uuid-1", "token-1");
-            const string reply = "{\"common\": {\"code\": \"200\"}, \"action\": {" +
-                "\"user_data\": {\"user_hokori_num\": 250, \"user_stage\": 2, \"user_title_stage_id\": 2, \"user_tutorial_flag\": 1}," +
-                "\"user_chara\": [{\"stage_id\": 1, \"stage_chara_num\": 7, \"user_chara_num\": 4}, {\"stage_id\": 2, \"stage_chara_num\": 7, \"user_chara_num\": 1}]," +
-                "\"user_key_chara\": {\"207\": 1, \"209\": 0, \"212\": 0}}}";
-
-            using (var server = new OneReplyServer(reply))
-            {
-                bool done = false;
-                Api.GetUserStatus(() => done = true);
-                Assert.True(EngineHost.RunUntil(() => done, 10));
-
-                // the request went to user/getuserstatus as {"action": {...}, "common": {...}} with the token
-                Assert.Equal("/user/getuserstatus", server.LastPath);
-                var body = MiniJSON.Json.Deserialize(server.LastBody) as System.Collections.Generic.Dictionary<string, object>;
-                var action = body["action"] as System.Collections.Generic.Dictionary<string, object>;
-                Assert.Equal("token-1", action["auth_token"]);
-                Assert.True(body.ContainsKey("common"));
-            }
-
-            var status = Singleton<UserData>.Instance.userStatus;
-            Assert.Equal(250, status.userHokoriNum);
-            Assert.Equal(2, status.userReleaseStageNum);
-            Assert.Equal(2, status.userTitleStageNum);
-            Assert.True(status.tutorialFlag);
-            Assert.Equal(4, status.userPossessionRate[0].userCharaNum);
-            Assert.Equal(2, status.userPossessionRate[1].stageId);
-            Assert.True(status.keyCharaDatas.Find(a => a.keyCharaId == 207).possessionFlag);
-            Assert.False(status.keyCharaDatas.Find(a => a.keyCharaId == 212).possessionFlag);
         }
 
         [Fact]

@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+namespace ToyBox.Tests
+{
+    /// <summary>The asset-bundle loader through the player's load command, and SetCanvasBounds on a scene's canvas.</summary>
+    public class MiscTests
+    {
+        [Fact]
+        public void Load_fetches_the_dependencies_first_and_a_name_not_in_the_map_ends_in_an_error()
+        {
+            TestServer.StartPlayer();
+            var queued = Player.Execute("load Cube.prefab") + Player.Execute("load nosuch") + Player.Execute("screen");
+            Assert.Contains("[GUI] NotStarted: Cube.prefab", queued);
+            Assert.Contains("[GUI] NotStarted: nosuch", queued);
+
+            var output = Player.Execute("wait 2");
+            int textures = output.IndexOf("200 textures"), materials = output.IndexOf("200 materials"), cubes = output.IndexOf("200 cubes");
+            Assert.True(textures >= 0 && textures < materials && materials < cubes, output);
+            Assert.Contains("load Cube.prefab: finished, Cube", output);
+            Assert.Contains("load nosuch: error", output);
+        }
+
+        [Fact]
+        public void SetCanvasBounds_matches_height_from_2_to_1_else_width_and_anchors_the_panel_to_the_safe_area()
+        {
+            TestServer.StartPlayer();
+            EngineHost.SetScreen(2160, 1080, new Rect(88, 0, 1984, 1080));
+            Player.Execute("scene StartUp");
+            Assert.Contains("Canvas [bounds] match=1 safe area (0.04, 0.00)-(0.96, 1.00)", Player.Execute("screen"));
+
+            EngineHost.SetScreen(1080, 2340, new Rect(0, 102, 1080, 2136));
+            Player.Execute("scene StartUp");
+            Assert.Contains("Canvas [bounds] match=0 safe area (0.00, 0.04)-(1.00, 0.96)", Player.Execute("screen"));
+        }
+    }
+}
