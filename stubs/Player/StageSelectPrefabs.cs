@@ -88,7 +88,7 @@ public static class StageSelectPrefabs
             var effect = B.Image("ReleaseEffect", page, "release_effect").gameObject;
             effect.SetActive(false);
             animators[i] = B.Add<Animator>(page);
-            animators[i].AddState("Release", 1.5f, null, Event(0f, "OnInitializeEvent"), Event(0.5f, "OnPlaySE"), Event(1.5f, "ReleaseEventEnd"));
+            animators[i].AddState("Release", 1.5f, null, Event(0f, "OnInitializeEvent"), Event(0.5f, "OnPlaySE"), Event(1.5f, "ReleaseEventEnd"), MiscParts.OpenLock(page));
             animators[i].enabled = false;
             B.Add<ReleaseRoomEvent>(page, ("unreleaseRoom", locked), ("releaseRoom", release[i]), ("stageNum", i + 1),
                 ("releaseEffect", effect), ("curtain", curtain), ("effectFrame", frame));
