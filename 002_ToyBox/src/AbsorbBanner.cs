@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -53,15 +52,6 @@ public class AbsorbBanner : BannerController
 
     protected override void OnAfterOpen()
     {
-        StartCoroutine(HideAfterDisplay());
-    }
-
-    /// <summary>
-    /// 表示する秒数が過ぎたら閉じる
-    /// </summary>
-    private IEnumerator HideAfterDisplay()
-    {
-        yield return new WaitForSeconds(displaySeconds);
-        Hide();
+        StartCoroutine(HideAfter(displaySeconds));
     }
 }

@@ -91,7 +91,6 @@ public class BossBattleBanner : BannerController
         winObject.SetActive(IsBuddyWin);
         loseObject.SetActive(!IsBuddyWin);
 
-        yield return new WaitForSeconds(resultSeconds);
-        Hide();
+        yield return HideAfter(resultSeconds);
     }
 }

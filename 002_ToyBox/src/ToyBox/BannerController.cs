@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -59,6 +60,15 @@ public class BannerController : MonoBehaviour
             onFinished();
         }
         Destroy(root);
+    }
+
+    /// <summary>
+    /// seconds 秒たったら閉じる(一定時間だけ出るバナー用。StartCoroutine に渡す)
+    /// </summary>
+    protected IEnumerator HideAfter(float seconds)
+    {
+        yield return new WaitForSeconds(seconds);
+        Hide();
     }
 
     protected virtual void OnBeforeOpen() { }
