@@ -14,14 +14,9 @@ namespace ToyBox.Tests
         // A returning player who found these characters (id, size in mm), logged in at the title and in the book.
         static void StartInBook(params (int id, int size)[] finds)
         {
-            var uuid = Guid.NewGuid().ToString();
-            using var created = JsonDocument.Parse(TestServer.Post("user/create", JsonSerializer.Serialize(new { uuid })));
-            var token = created.RootElement.GetProperty("action").GetProperty("auth_token").GetString();
+            var (prefs, _, token) = TestServer.NewUser();
             foreach (var (id, size) in finds)
                 TestServer.Post("search/searchresult", JsonSerializer.Serialize(new { auth_token = token, stage_id = id / 100, chara_id = id, chara_size = size }));
-            var prefs = TestServer.NewPrefs();
-            PlayerPrefs.FilePath = prefs;
-            PlayerPrefs.SetString("uuid", uuid);
 
             TestServer.StartPlayer(prefs);
             Player.Execute("wait 5");

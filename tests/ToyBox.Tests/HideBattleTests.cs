@@ -34,15 +34,10 @@ namespace ToyBox.Tests
         /// </summary>
         static string StartSearch(int dust, int wins = 0)
         {
-            var uuid = Guid.NewGuid().ToString();
-            Post("user/create", new { uuid });
-            var token = Token(uuid);
+            var (prefs, uuid, token) = TestServer.NewUser();
             Post("user/updatetutorialflag", new { auth_token = token });
             Post("search/updatehokori", new { auth_token = token, hokori = dust });
             Post("search/updateuserbattle", new { auth_token = token, stage_id = 1, win_num = wins });
-            var prefs = TestServer.NewPrefs();
-            PlayerPrefs.FilePath = prefs;
-            PlayerPrefs.SetString("uuid", uuid);
             TestServer.StartPlayer(prefs);
             Player.Execute("wait 5");
             var seen = Singleton<UserData>.Instance.userTutorialInfo;

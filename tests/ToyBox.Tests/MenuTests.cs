@@ -14,16 +14,13 @@ namespace ToyBox.Tests
         const string YesNo = "CommonYesNoModal(Clone)/Panel/";
 
         // A returning player with the tutorial cleared who found these characters, kept in the prefs file; returns the auth token.
-        static string User(string prefs, params int[] finds)
+        static string User(out string prefs, params int[] finds)
         {
-            var uuid = Guid.NewGuid().ToString();
-            using var created = JsonDocument.Parse(TestServer.Post("user/create", JsonSerializer.Serialize(new { uuid })));
-            var token = created.RootElement.GetProperty("action").GetProperty("auth_token").GetString();
+            string token;
+            (prefs, _, token) = TestServer.NewUser();
             foreach (var id in finds)
                 TestServer.Post("search/searchresult", JsonSerializer.Serialize(new { auth_token = token, stage_id = id / 100, chara_id = id, chara_size = 40 }));
             TestServer.Post("user/updatetutorialflag", JsonSerializer.Serialize(new { auth_token = token }));
-            PlayerPrefs.FilePath = prefs;
-            PlayerPrefs.SetString("uuid", uuid);
             return token;
         }
 
@@ -49,8 +46,7 @@ namespace ToyBox.Tests
         // A new such player with the menu open.
         static void NewMenu(params int[] finds)
         {
-            var prefs = TestServer.NewPrefs();
-            User(prefs, finds);
+            User(out var prefs, finds);
             OpenMenu(prefs);
         }
 
@@ -91,8 +87,7 @@ namespace ToyBox.Tests
         [Fact]
         public void A_held_key_character_does_nothing()
         {
-            var prefs = TestServer.NewPrefs();
-            var token = User(prefs, 100);
+            var token = User(out var prefs, 100);
             TestServer.Post("search/updateuserstagekeychara", JsonSerializer.Serialize(new { auth_token = token, stage_id = 1, key_flag_num = 1 }));
             OpenMenu(prefs);
             Run("tap " + Menu + "RoomInformationButton", "tap " + Room + "KeyChara1");
@@ -117,8 +112,7 @@ namespace ToyBox.Tests
         [Fact]
         public void Settings_sliders_start_at_the_volumes_save_what_they_are_moved_to_and_StartUp_restores_them()
         {
-            var prefs = TestServer.NewPrefs();
-            User(prefs);
+            User(out var prefs);
             PlayerPrefs.SetFloat(Define.LOCAL_BGM_VOLUME, 0.4f);
             OpenMenu(prefs);
             Run("tap " + Menu + "SettingButton");

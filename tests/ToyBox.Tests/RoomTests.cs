@@ -29,8 +29,7 @@ namespace ToyBox.Tests
         /// </summary>
         void Enter(int wins, int released, bool frozenMeter, params int[] keys)
         {
-            var uuid = Guid.NewGuid().ToString();
-            token = JsonDocument.Parse(Post("user/create", new { uuid })).RootElement.GetProperty("action").GetProperty("auth_token").GetString();
+            (var prefs, _, token) = TestServer.NewUser();
             Post("user/updatetutorialflag", new { auth_token = token });
             Post("search/updateuserbattle", new { auth_token = token, stage_id = 1, win_num = wins });
             foreach (var id in keys)
@@ -39,9 +38,6 @@ namespace ToyBox.Tests
                 Post("search/updateuserstagekeychara", new { auth_token = token, stage_id = id / 100, key_flag_num = Array.IndexOf(KeyCharas[id / 100 - 1], id) + 1 });
             }
             for (int stage = 2; stage <= released; stage++) Post("user/updatestage", new { auth_token = token, stage_id = stage });
-            var prefs = TestServer.NewPrefs();
-            PlayerPrefs.FilePath = prefs;
-            PlayerPrefs.SetString("uuid", uuid);
             TestServer.StartPlayer(prefs);
             Player.Execute("wait 5");
             token = Singleton<UserData>.Instance.userInfo.AuthToken;

@@ -24,14 +24,9 @@ namespace ToyBox.Tests
         // A player with an account, the story seen and 100 dust, on a PlayerPrefs file of its own.
         string NewReturningPlayer()
         {
-            var uuid = Guid.NewGuid().ToString();
-            using var created = JsonDocument.Parse(TestServer.Post("user/create", JsonSerializer.Serialize(new { uuid })));
-            token = created.RootElement.GetProperty("action").GetProperty("auth_token").GetString();
+            (var prefs, _, token) = TestServer.NewUser();
             TestServer.Post("user/updatetutorialflag", JsonSerializer.Serialize(new { auth_token = token }));
             TestServer.Post("search/updatehokori", JsonSerializer.Serialize(new { auth_token = token, hokori = 100 }));
-            var prefs = TestServer.NewPrefs();
-            PlayerPrefs.FilePath = prefs;
-            PlayerPrefs.SetString("uuid", uuid);
             return prefs;
         }
 

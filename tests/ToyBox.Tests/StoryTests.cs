@@ -67,13 +67,8 @@ namespace ToyBox.Tests
         [Fact]
         public void A_returning_player_who_cleared_the_tutorial_skips_straight_to_SearchGame()
         {
-            var uuid = Guid.NewGuid().ToString();
-            using var created = JsonDocument.Parse(TestServer.Post("user/create", JsonSerializer.Serialize(new { uuid })));
-            var token = created.RootElement.GetProperty("action").GetProperty("auth_token").GetString();
+            var (prefs, _, token) = TestServer.NewUser();
             TestServer.Post("user/updatetutorialflag", JsonSerializer.Serialize(new { auth_token = token }));
-            var prefs = TestServer.NewPrefs();
-            PlayerPrefs.FilePath = prefs;
-            PlayerPrefs.SetString("uuid", uuid);
 
             TestServer.StartPlayer(prefs);
             Player.Execute("wait 5");

@@ -4,6 +4,8 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
+using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -40,6 +42,17 @@ namespace ToyBox.Tests
         {
             Directory.CreateDirectory(prefsDir);
             return Path.Combine(prefsDir, Guid.NewGuid().ToString("N") + ".json");
+        }
+
+        /// <summary>A new user on the server, its uuid saved in a new PlayerPrefs file that PlayerPrefs now uses.</summary>
+        public static (string prefs, string uuid, string token) NewUser()
+        {
+            var uuid = Guid.NewGuid().ToString();
+            using var created = JsonDocument.Parse(Post("user/create", JsonSerializer.Serialize(new { uuid })));
+            var prefs = NewPrefs();
+            PlayerPrefs.FilePath = prefs;
+            PlayerPrefs.SetString("uuid", uuid);
+            return (prefs, uuid, created.RootElement.GetProperty("action").GetProperty("auth_token").GetString());
         }
 
         /// <summary>Player.Start against the server (a new player unless prefsPath holds a saved one); returns what it printed.</summary>

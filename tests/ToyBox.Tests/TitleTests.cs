@@ -57,14 +57,9 @@ namespace ToyBox.Tests
         [Fact]
         public void Returning_player_sees_the_title_state_and_a_tap_goes_on_as_the_tutorial_flag_says()
         {
-            var uuid = Guid.NewGuid().ToString();
-            using var created = JsonDocument.Parse(TestServer.Post("user/create", JsonSerializer.Serialize(new { uuid })));
-            var token = created.RootElement.GetProperty("action").GetProperty("auth_token").GetString();
+            var (prefs, _, token) = TestServer.NewUser();
             TestServer.Post("search/searchresult", JsonSerializer.Serialize(new { auth_token = token, stage_id = 1, chara_id = 103, chara_size = 40 }));
             TestServer.Post("user/updatetutorialflag", JsonSerializer.Serialize(new { auth_token = token }));
-            var prefs = TestServer.NewPrefs();
-            PlayerPrefs.FilePath = prefs;
-            PlayerPrefs.SetString("uuid", uuid);
 
             TestServer.StartPlayer(prefs);
             var output = Player.Execute("wait 5");
