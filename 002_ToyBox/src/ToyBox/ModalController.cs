@@ -36,7 +36,7 @@ namespace ToyBox
             this.onFinished = onFinished;
             isClosed = false;
 
-            gameObject.SetActive(true);
+            Activate();
             if (closeButton != null)
             {
                 closeButton.Initialize(new ButtonAction(ButtonEventTrigger.OnClick, Hide));
@@ -63,13 +63,30 @@ namespace ToyBox
             }
             isClosed = true;
 
-            gameObject.SetActive(false);
+            GameObject root = WindowRoot;
+            root.SetActive(false);
             OnAfterClose();
             if (onFinished != null)
             {
                 onFinished();
             }
-            Destroy(gameObject);
+            Destroy(root);
+        }
+
+        /// <summary>
+        /// Show で表示する(既定ではこのオブジェクトをアクティブにする)
+        /// </summary>
+        protected virtual void Activate()
+        {
+            gameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// Hide で非表示にして破棄するオブジェクト(既定ではこのオブジェクト)
+        /// </summary>
+        protected virtual GameObject WindowRoot
+        {
+            get { return gameObject; }
         }
 
         /// <summary>
