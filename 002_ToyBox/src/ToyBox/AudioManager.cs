@@ -23,11 +23,6 @@ namespace ToyBox
         private bool isBgmPlaying;
 
         /// <summary>
-        /// 読み込んだ SE(名前 → クリップ)
-        /// </summary>
-        private readonly Dictionary<string, AudioClip> seCache = new Dictionary<string, AudioClip>();
-
-        /// <summary>
         /// RegisterSe で登録した SE(キー → クリップ)
         /// </summary>
         private readonly Dictionary<string, AudioClip> registeredSe = new Dictionary<string, AudioClip>();
@@ -97,13 +92,7 @@ namespace ToyBox
         /// <param name="seName">Define.SE_PATH 以下のクリップ名</param>
         public void QuickPlaySe(string seName)
         {
-            AudioClip clip;
-            if (!seCache.TryGetValue(seName, out clip))
-            {
-                clip = LoadClip(Define.SE_PATH + seName);
-                seCache[seName] = clip;
-            }
-            PlaySeClip(clip, false);
+            PlaySeClip(LoadClip(Define.SE_PATH + seName), false);
         }
 
         /// <summary>
