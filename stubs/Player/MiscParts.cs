@@ -49,20 +49,6 @@ public static class MiscParts
                 () => SceneManager.GetSceneByName(name).isLoaded ? "finished, scene loaded" : "error");
             Console.WriteLine("loadscene " + name + ": queued");
         };
-
-        // Also what OnGUI draws (the loader's queue) and the bounds SetCanvasBounds gave each canvas.
-        var screen = Player.Commands["screen"];
-        Player.Commands["screen"] = rest =>
-        {
-            screen(rest);
-            foreach (var root in EngineHost.Roots)
-            {
-                var panel = root.activeSelf && root.GetComponent<SetCanvasBounds>() != null ? root.transform.Find("SafeArea") as RectTransform : null;
-                if (panel != null)
-                    Console.WriteLine(root.name + " [bounds] match=" + root.GetComponent<CanvasScaler>().matchWidthOrHeight + " safe area " + panel.anchorMin + "-" + panel.anchorMax);
-            }
-            foreach (var label in EngineHost.CallOnGUI()) Console.WriteLine("[GUI] " + label);
-        };
     }
 
     /// <summary>

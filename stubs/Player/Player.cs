@@ -113,12 +113,20 @@ public static class Player
     static float Number(string s) =>
         float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : 0f;
 
-    /// <summary>The active objects, one a line: path, then Text contents, Image sprite (and alpha below 1), [button], slider value, toggle state, position of non-UI objects.</summary>
+    /// <summary>The active objects, one a line: path, then Text contents, Image sprite (and alpha below 1), [button], slider value, toggle state, position of non-UI objects; then canvas bounds and OnGUI labels.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
         foreach (var root in EngineHost.Roots)
             if (root.activeSelf) Describe(root.transform, root.name, sb);
+        // The bounds SetCanvasBounds gave each canvas, and what OnGUI draws (the asset-bundle loader's queue).
+        foreach (var root in EngineHost.Roots)
+        {
+            var panel = root.activeSelf && root.GetComponent<SetCanvasBounds>() != null ? root.transform.Find("SafeArea") as RectTransform : null;
+            if (panel != null)
+                sb.AppendLine(root.name + " [bounds] match=" + root.GetComponent<CanvasScaler>().matchWidthOrHeight + " safe area " + panel.anchorMin + "-" + panel.anchorMax);
+        }
+        foreach (var label in EngineHost.CallOnGUI()) sb.AppendLine("[GUI] " + label);
         return sb.ToString();
     }
 
