@@ -126,7 +126,10 @@ public class NetworkController : MonoSingleton<NetworkController>
             return null;
         }
 
-        return Instantiate(prefab).GetComponent<ModalController>();
+        //フェードの覆いより手前に出す(失敗時はまだフェードインしていないため)
+        var modal = Instantiate(prefab);
+        modal.GetComponent<Canvas>().sortingOrder = FadeController.SORTING_ORDER + 1;
+        return modal.GetComponent<ModalController>();
     }
 
     private void BackToTitle()

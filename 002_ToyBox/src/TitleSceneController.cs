@@ -31,6 +31,7 @@ public class TitleSceneController : SceneController
         }
         else
         {
+            screen.gameObject.SetActive(true);
             ExecSceneFadeIn();//フェード実演
         }
     }

@@ -43,7 +43,7 @@ public static class MenuPrefabs
             }
             B.Add<RoomInformationModal>(modal.gameObject, ("stageNameText", B.Text("StageName", panel)),
                 ("discoveryCountText", B.Text("DiscoveryCount", panel)), ("winCountText", B.Text("WinCount", panel)),
-                ("keyCharacters", keys), ("inputGuard", B.Image("InputGuard", modal.gameObject, null, 0f)),
+                ("keyCharacters", keys), ("inputGuard", B.Cover("InputGuard", modal.gameObject)),
                 ("closeButton", B.Button("CloseButton", panel, "button_close")));
             return modal.gameObject;
         });

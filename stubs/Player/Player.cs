@@ -98,7 +98,9 @@ public static class Player
     {
         var go = EngineHost.Find(path);
         if (go == null) { Console.WriteLine("no such object: " + path); return; }
-        act(go);
+        var blocker = go.activeInHierarchy ? EngineHost.Blocker(go) : null;
+        if (blocker != null) Console.WriteLine("blocked by " + EngineHost.PathOf(blocker));
+        else act(go);
         EngineHost.Step();
     }
 
@@ -113,12 +115,12 @@ public static class Player
     static float Number(string s) =>
         float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : 0f;
 
-    /// <summary>The active objects, one a line: path, then Text contents, Image sprite (and alpha below 1), [button], slider value, toggle state, position of non-UI objects; then canvas bounds and OnGUI labels.</summary>
+    /// <summary>The active objects, one a line: path (a second or later active sibling of one name as NAME#2, …), then Text contents, Image sprite (and alpha below 1), [button], slider value, toggle state, position of non-UI objects; then canvas bounds and OnGUI labels.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
         foreach (var root in EngineHost.Roots)
-            if (root.activeSelf) Describe(root.transform, root.name, sb);
+            if (root.activeSelf) Describe(root.transform, EngineHost.Segment(root), sb);
         // The bounds SetCanvasBounds gave each canvas, and what OnGUI draws (the asset-bundle loader's queue).
         foreach (var root in EngineHost.Roots)
         {
@@ -152,7 +154,7 @@ public static class Player
         for (int i = 0; i < t.childCount; i++)
         {
             var child = t.GetChild(i);
-            if (child.gameObject.activeSelf) Describe(child, path + "/" + child.gameObject.name, sb);
+            if (child.gameObject.activeSelf) Describe(child, path + "/" + EngineHost.Segment(child.gameObject), sb);
         }
     }
 

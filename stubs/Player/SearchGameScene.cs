@@ -142,7 +142,7 @@ public static class SearchGameScene
     // A full-screen blocker, off until the controller raises it.
     static GameObject Curtain(string name, GameObject parent)
     {
-        var curtain = B.Image(name, parent, null, 0f).gameObject;
+        var curtain = B.Cover(name, parent);
         curtain.SetActive(false);
         return curtain;
     }

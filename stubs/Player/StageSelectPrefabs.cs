@@ -58,7 +58,7 @@ public static class StageSelectPrefabs
         var content = LeftAligned(B.UI("Content", viewport), new Vector2(Page.x * Rooms.Length, Page.y));
         B.Add<GridLayoutGroup>(content, ("cellSize", Page));
         var pages = B.Add<PageScrollRect>(scroll, ("content", content.transform), ("viewport", viewport.transform), ("vertical", false));
-        var curtain = B.Image("Curtain", panel, null, 0f).gameObject;
+        var curtain = B.Cover("Curtain", modal.gameObject);
         curtain.SetActive(false);
 
         var release = new UIButton[Rooms.Length];
@@ -93,7 +93,6 @@ public static class StageSelectPrefabs
             B.Add<ReleaseRoomEvent>(page, ("unreleaseRoom", locked), ("releaseRoom", release[i]), ("stageNum", i + 1),
                 ("releaseEffect", effect), ("curtain", curtain), ("effectFrame", frame));
         }
-        curtain.transform.SetAsLastSibling();
 
         var indicators = B.UI("Indicators", panel);
         for (int i = 0; i < Rooms.Length; i++)

@@ -53,12 +53,14 @@ public static class TitleScene
         halo.AddState("Halo", 1f, "Halo");
         halo.AddBehaviour("Halo", ScriptableObject.CreateInstance<OnDisplayHalo>());
 
-        // The logo fades in over the background; once it is opaque the tap area shows.
+        // The logo fades in over the background; once it is opaque the "tap to start" image shows. The tap area is
+        // the controller's, shown once the title can be tapped.
         var logo = B.Image("TitleLogo", safeArea, Define.TITLE_UI_PATH + "title_logo", 0f);
         B.Add<SeShine>(logo.gameObject);
+        var tapToStart = B.Image("TapToStart", safeArea, Define.TITLE_UI_PATH + "title_tap_to_start");
         var tapArea = B.Button("TapArea", safeArea);
         B.Add<TitleAlphaController>(logo.gameObject, ("triggerObject", background.gameObject), ("opacity", 1f), ("speed", 2f));
-        B.Add<ActiveController>(logo.gameObject, ("target", tapArea.gameObject), ("triggerObject", logo.gameObject));
+        B.Add<ActiveController>(logo.gameObject, ("target", tapToStart.gameObject), ("triggerObject", logo.gameObject));
 
         var controller = B.Obj("TitleSceneController", null);
         var modals = B.Add<TitleModalGenerator>(controller, ("userTermModal", Prefabs.Get("UserTermsYesNoModal")));

@@ -116,33 +116,49 @@ namespace UnityEngine
         }
 
         // "Root/Child/Grandchild"; an active match is preferred over an inactive one with the same path.
-        public static GameObject Find(string path)
+        // "NAME#k" is the k-th active object of that name among its siblings, as PathOf writes it.
+        public static GameObject Find(string path) =>
+            FindIn(Roots.ConvertAll(r => r.transform), path.Split('/'), 0);
+
+        static GameObject FindIn(List<Transform> candidates, string[] parts, int i)
         {
-            var parts = path.Split('/');
+            int hash = parts[i].LastIndexOf('#');
+            int nth = hash > 0 && int.TryParse(parts[i].Substring(hash + 1), out var k) ? k : 0;
+            var name = nth > 0 ? parts[i].Substring(0, hash) : parts[i];
             GameObject any = null;
-            foreach (var root in Roots)
+            foreach (var t in candidates)
             {
-                if (root.name != parts[0]) continue;
-                var found = FindBelow(root.transform, parts, 1);
+                if (t.gameObject.name != name) continue;
+                if (nth > 0)
+                {
+                    if (t.gameObject.activeInHierarchy && --nth == 0) return FindBelow(t, parts, i + 1);
+                    continue;
+                }
+                var found = FindBelow(t, parts, i + 1);
                 if (found is not null && found.activeInHierarchy) return found;
                 any ??= found;
             }
             return any;
         }
 
-        static GameObject FindBelow(Transform t, string[] parts, int i)
+        static GameObject FindBelow(Transform t, string[] parts, int i) =>
+            i == parts.Length ? t.gameObject : FindIn(t.children, parts, i);
+
+        // The object's name, with "#k" when it is the k-th (k > 1) active object of that name among its siblings.
+        public static string Segment(GameObject go)
         {
-            if (i == parts.Length) return t.gameObject;
-            GameObject any = null;
-            foreach (var ch in t.children)
+            var siblings = go.transform.parent is null ? Roots.ConvertAll(r => r.transform) : go.transform.parent.children;
+            int k = 0;
+            foreach (var s in siblings)
             {
-                if (ch.gameObject.name != parts[i]) continue;
-                var found = FindBelow(ch, parts, i + 1);
-                if (found is not null && found.activeInHierarchy) return found;
-                any ??= found;
+                if (s.gameObject.name == go.name && s.gameObject.activeInHierarchy) k++;
+                if (s == go.transform) break;
             }
-            return any;
+            return k > 1 ? go.name + "#" + k : go.name;
         }
+
+        public static string PathOf(GameObject go) =>
+            go.transform.parent is null ? Segment(go) : PathOf(go.transform.parent.gameObject) + "/" + Segment(go);
 
         public static void SetScreen(int width, int height, Rect safeArea)
         {
@@ -186,16 +202,75 @@ namespace UnityEngine
             return handler;
         }
 
-        // A CanvasGroup with blocksRaycasts off (or an inactive object) keeps pointer events from its objects.
-        static bool Reachable(GameObject target)
+        // A CanvasGroup with blocksRaycasts off, an inactive object or a Blocker keeps pointer events from its objects.
+        static bool Reachable(GameObject target) =>
+            target is not null && !target.destroyed && target.activeInHierarchy && Raycastable(target.transform) && Blocker(target) is null;
+
+        static bool Raycastable(Transform t)
         {
-            if (target is null || target.destroyed || !target.activeInHierarchy) return false;
-            for (var t = target.transform; t is not null; t = t.parent)
+            for (; t is not null; t = t.parent)
             {
                 var g = t.gameObject.GetComponent<CanvasGroup>();
                 if (g is not null && g.enabled && !g.blocksRaycasts) return false;
             }
             return true;
+        }
+
+        // As Unity's UI raycast: an active raycast-target Graphic that covers the screen (it and each parent up to its
+        // canvas stretched over their parent, the safe-area panel counted as stretched) and is drawn above the target
+        // takes the pointer: on a canvas with a higher sorting order, or later in the same canvas. Objects that are not
+        // UI lie under every canvas, and camera canvases under overlay ones; the target's own parents and children
+        // never block it.
+        public static GameObject Blocker(GameObject target)
+        {
+            var targetCanvas = CanvasOf(target.transform);
+            foreach (var b in behaviours)
+            {
+                if (b is not UI.Graphic g || b.destroyed || !g.raycastTarget || !g.isActiveAndEnabled || !Raycastable(g.transform)) continue;
+                var canvas = CoveredCanvas(g.transform);
+                if (canvas is null || IsAncestor(g.transform, target.transform) || IsAncestor(target.transform, g.transform)) continue;
+                int layer = Layer(canvas), targetLayer = Layer(targetCanvas);
+                if (layer > targetLayer || layer == targetLayer && (canvas.sortingOrder > targetCanvas.sortingOrder
+                    || canvas == targetCanvas && DrawnLater(g.transform, target.transform))) return g.gameObject;
+            }
+            return null;
+        }
+
+        static int Layer(Canvas c) => c is null ? 0 : c.renderMode == RenderMode.ScreenSpaceOverlay ? 2 : 1;
+
+        static Canvas CanvasOf(Transform t)
+        {
+            for (; t is not null; t = t.parent)
+                if (t.gameObject.GetComponent<Canvas>() is Canvas c) return c;
+            return null;
+        }
+
+        // The canvas of a graphic that covers it whole, else null.
+        static Canvas CoveredCanvas(Transform t)
+        {
+            for (; t is not null; t = t.parent)
+            {
+                if (t.gameObject.GetComponent<Canvas>() is Canvas c) return c;
+                if (t is not RectTransform r || t.gameObject.name != "SafeArea" && (r.anchorMin != Vector2.zero || r.anchorMax != Vector2.one)) return null;
+            }
+            return null;
+        }
+
+        static bool IsAncestor(Transform a, Transform t)
+        {
+            for (; t is not null; t = t.parent) if (t == a) return true;
+            return false;
+        }
+
+        // Whether a comes after b in drawing order (depth first) below their common parent.
+        static bool DrawnLater(Transform a, Transform b)
+        {
+            var pa = new List<Transform>(); var pb = new List<Transform>();
+            for (; a is not null; a = a.parent) pa.Insert(0, a);
+            for (; b is not null; b = b.parent) pb.Insert(0, b);
+            int i = 0;
+            while (pa[i] == pb[i]) i++;
+            return pa[i].parent.children.IndexOf(pa[i]) > pa[i].parent.children.IndexOf(pb[i]);
         }
 
         static GameObject HandlerOf<T>(GameObject go)

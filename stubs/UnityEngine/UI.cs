@@ -30,6 +30,8 @@ namespace UnityEngine.UI
             set => m_Material = value;
         }
         public RectTransform rectTransform => transform as RectTransform;
+        /// <summary>Whether the graphic takes pointer events (see EngineHost.Blocker).</summary>
+        public bool raycastTarget { get; set; } = true;
 
         /// <summary>No pixel-perfect canvas here, so the point stays as it is.</summary>
         public Vector2 PixelAdjustPoint(Vector2 point) => point;

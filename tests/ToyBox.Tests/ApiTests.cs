@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -61,14 +59,7 @@ namespace ToyBox.Tests
 
         static UserStatus Status => Singleton<UserData>.Instance.userStatus;
 
-        static string FreeAddress()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return "http://127.0.0.1:" + port + "/";
-        }
+        static string FreeAddress() => "http://127.0.0.1:" + TestServer.FreePort(0) + "/";
 
         [Fact]
         public void Account_calls_create_log_in_check_and_keep_the_cleared_tutorial()
@@ -204,21 +195,24 @@ namespace ToyBox.Tests
         }
 
         [Fact]
-        public void Unreachable_server_offers_continue_which_sends_the_request_again()
+        public void Unreachable_server_offers_continue_over_the_title_fade_which_sends_the_login_again()
         {
-            var address = FreeAddress();
-            Fresh(address);
-            bool created = false;
-            Api.CallCreateUserApi(() => created = true);
-            Assert.Contains("HTTP通信エラー:user/create", Frames(() => EngineHost.Find(Continue + "ContinueButton") != null));
-            Assert.False(created);
+            var (prefs, _, _) = TestServer.NewUser();
+            TestServer.StartPlayer(prefs);
+            Environment.SetEnvironmentVariable("TOYBOX_API_URL", FreeAddress());
+            Assert.Contains("HTTP通信エラー:user/login", Player.Execute("wait 5"));
+            // The title waits for the login under the opaque fade; tapping it does nothing yet.
+            Assert.DoesNotContain("FadeController/FadeImage image:- alpha", Player.Screen());
+            var output = Player.Execute("tap Canvas/SafeArea/TapArea") + Player.Execute("wait 1");
+            Assert.DoesNotContain("Exception", output);
+            Assert.Equal("Scene_Title", SceneManager.GetActiveScene().name);
 
-            using (GameServer.Server.Start(new Uri(address).Port, new Uri(FreeAddress()).Port))
-            {
-                Player.Execute("tap " + Continue + "ContinueButton");
-                Frames(() => created);
-            }
-            Assert.NotEmpty(Singleton<UserData>.Instance.userInfo.AuthToken);
+            Environment.SetEnvironmentVariable("TOYBOX_API_URL", TestServer.ApiUrl);
+            Player.Execute("tap " + Continue + "ContinueButton");
+            Player.Execute("wait 1");
+            var screen = Player.Screen();
+            Assert.Contains("Canvas/SafeArea/TapArea image:- [button]", screen);
+            Assert.Contains("FadeController/FadeImage image:- alpha=0", screen);
             Assert.Null(EngineHost.Find(Continue + "ContinueButton"));
         }
 

@@ -10,6 +10,8 @@ namespace ToyBox.Tests
     public class CollectionTests
     {
         const string Content = "Canvas/SafeArea/ScrollView/Viewport/Content";
+        // The cards all share one name: the n-th shown is Card + "#n".
+        const string Card = Content + "/NodeController(Clone)";
 
         // A returning player who found these characters (id, size in mm), logged in at the title and in the book.
         static void StartInBook(params (int id, int size)[] finds)
@@ -24,29 +26,20 @@ namespace ToyBox.Tests
             Player.Execute("wait 2");
         }
 
-        // The cards all share one name, so the n-th one shown is tapped through the engine.
-        static GameObject Card(int index) => EngineHost.Find(Content).transform.GetChild(index).gameObject;
-
-        static void Tap(GameObject card)
-        {
-            EngineHost.PointerClick(card);
-            EngineHost.Step();
-        }
-
         [Fact]
         public void The_book_shows_owned_cards_in_colour_and_a_room_filter_toggles_back_to_all()
         {
             StartInBook((100, 40), (207, 60));
             Assert.Contains("Canvas/SafeArea/CompText \"2/28\"", Player.Screen());
             Assert.Equal(28, EngineHost.Find(Content).transform.childCount);
-            Assert.Equal("Default UI Material", Card(0).transform.Find("CharaImage").GetComponent<Image>().material.name); // 100 owned
-            Assert.Equal("Silhouette", Card(1).transform.Find("CharaImage").GetComponent<Image>().material.name);     // 101 missing
+            Assert.Equal("Default UI Material", EngineHost.Find(Card + "/CharaImage").GetComponent<Image>().material.name); // 100 owned
+            Assert.Equal("Silhouette", EngineHost.Find(Card + "#2/CharaImage").GetComponent<Image>().material.name);     // 101 missing
             Assert.DoesNotContain("CompButton", Player.Screen());
 
             Player.Execute("tap Canvas/SafeArea/Filters/ChildrensRoomButton");
             Assert.Contains("Canvas/SafeArea/CompText \"1/7\"", Player.Screen());
             Assert.Equal(7, EngineHost.Find(Content).transform.childCount);
-            Assert.Contains(Content + "/NodeController(Clone)/CharaImage image:chara_207", Player.Screen());
+            Assert.Contains(Card + "/CharaImage image:chara_207", Player.Screen());
             Assert.DoesNotContain("chara_100", Player.Screen());
 
             Player.Execute("tap Canvas/SafeArea/Filters/ChildrensRoomButton");
@@ -58,7 +51,7 @@ namespace ToyBox.Tests
         public void An_owned_card_shows_its_details_and_the_size_buttons_resize_the_picture()
         {
             StartInBook((100, 30), (100, 80));
-            Player.Execute("tap " + Content + "/NodeController(Clone)");
+            Player.Execute("tap " + Card);
             var screen = Player.Screen();
             Assert.Contains("CharaDatailsModal(Clone)/Panel/CharaName \"クッションほこるん\"", screen);
             Assert.Contains("CharaDatailsModal(Clone)/Panel/RoomName \"リビング\"", screen);
@@ -86,7 +79,7 @@ namespace ToyBox.Tests
         public void A_missing_card_asks_for_the_ad_and_shows_its_rumour_only_after_a_finished_ad()
         {
             StartInBook();
-            Tap(Card(2)); // 102: its rumour needs an ad
+            Player.Execute("tap " + Card + "#3"); // 102: its rumour needs an ad
             Assert.Contains("RumorInfoModal(Clone)/Panel/Title \"広告をみる？\"", Player.Screen());
 
             Player.Execute("ads Skipped");
@@ -98,13 +91,13 @@ namespace ToyBox.Tests
             Player.Execute("tap CommonMessageModal(Clone)/Panel/CloseButton");
 
             Player.Execute("ads Failed");
-            Tap(Card(2));
+            Player.Execute("tap " + Card + "#3");
             Player.Execute("tap RumorInfoModal(Clone)/Panel/YesButton");
             Assert.Contains("CommonMessageModal(Clone)/Panel/Message \"広告エラーが発生しました。", Player.Screen());
             Player.Execute("tap CommonMessageModal(Clone)/Panel/CloseButton");
 
             Player.Execute("ads Finished");
-            Tap(Card(2));
+            Player.Execute("tap " + Card + "#3");
             Player.Execute("tap RumorInfoModal(Clone)/Panel/YesButton");
             screen = Player.Screen();
             Assert.Contains("RumorModal(Clone)/Panel/Tips1 \"リビングのどこかにいるらしい。\"", screen);

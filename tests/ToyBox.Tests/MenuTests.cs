@@ -29,7 +29,7 @@ namespace ToyBox.Tests
         {
             TestServer.StartPlayer(prefs);
             Run("wait 5", "tap Canvas/SafeArea/TapArea", "wait 3", "tap TutorialModal(Clone)/Panel/NextButton",
-                "tap TutorialModal(Clone)/Panel/NextButton", "tap TutorialModal(Clone)/Panel/TapClose", "tap Canvas/SafeArea/Header/MenuButton");
+                "tap TutorialModal(Clone)/Panel/NextButton", "tap TutorialModal(Clone)/Panel/TapClose", "wait 1.5", "tap Canvas/SafeArea/Header/MenuButton");
         }
 
         // Runs the commands, each on an object that is there; returns what they printed.

@@ -87,11 +87,11 @@ namespace ToyBox.Tests
             Assert.Null(EngineHost.Find("ReleaseRoomModal(Clone)"));
             Run("tap " + Pages + "ChildrensRoom/Locked", "wait 0.2");
             var output = Run("tap ReleaseRoomModal(Clone)/Panel/ReleaseButton", "wait 0.2");
-            Assert.True(Shown(Modal + "Curtain") && !Shown(Pages + "ChildrensRoom/Room"));
+            Assert.True(Shown("SearchModal(Clone)/Curtain") && !Shown(Pages + "ChildrensRoom/Room"));
             output += Run("wait 2");
             Assert.Contains("user/updatestage", output);
             Assert.True(Shown(Pages + "ChildrensRoom/Room") && Shown(Pages + "ChildrensRoom/ReleaseEffect"));
-            Assert.False(Shown(Pages + "ChildrensRoom/Locked") || Shown(Modal + "Curtain"));
+            Assert.False(Shown(Pages + "ChildrensRoom/Locked") || Shown("SearchModal(Clone)/Curtain"));
             Assert.Equal(2, ServerStage());
 
             Run("tap " + Pages + "Study/Locked", "wait 0.2");

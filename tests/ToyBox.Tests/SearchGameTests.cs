@@ -113,6 +113,8 @@ namespace ToyBox.Tests
             SetFurniture(2, 1, new FurnitureModel.ConditionInfo(1, 2), new FurnitureModel.CharacterInfo(101, 100, 1));
             Player.Execute("tap " + Room + "Furniture2");
             Assert.True(Shown(SafeArea + "InputGuard"));
+            // The guard takes the pointer while a search runs: a second furniture starts no search of its own.
+            Assert.Contains("blocked by " + SafeArea + "InputGuard", Player.Execute("tap " + Room + "Furniture3"));
             Player.Execute("wait 1.2");
             Assert.Contains(SafeArea + "RewardEffect/PlayerIcon/Position pos=(300, 300, 0)", Player.Screen());
             Assert.False(Shown(Room + "Furniture2/Navigation"));

@@ -70,8 +70,8 @@ namespace ToyBox.Tests
             return http.PostAsync(ApiUrl + endpoint, body).Result.Content.ReadAsStringAsync().Result;
         }
 
-        // The preferred port when it is free, else any free one.
-        static int FreePort(int preferred)
+        /// <summary>The preferred port when it is free, else any free one.</summary>
+        public static int FreePort(int preferred)
         {
             try
             {

@@ -45,6 +45,8 @@ namespace ToyBox.Tests
 
             Player.Execute("tap " + TapArea);
             Player.Execute("wait 0.1");
+            Player.Execute("tap " + TapArea); // a second tap asks no second time
+            Assert.Single(EngineHost.Roots, r => r.name == "UserTermsYesNoModal(Clone)");
             Assert.Contains("UserTermsYesNoModal(Clone)/Panel/Terms \"利用規約\\n\\nこのゲームはテスト用のサーバー", Player.Screen());
 
             var output = Player.Execute("tap UserTermsYesNoModal(Clone)/Panel/YesButton") + Player.Execute("wait 2");

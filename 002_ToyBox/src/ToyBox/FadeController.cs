@@ -15,9 +15,9 @@ public class FadeController : MonoSingleton<FadeController>
     private const float FADE_SECONDS = 0.5f;
 
     /// <summary>
-    /// 他の画面より手前に描く
+    /// 他の画面より手前に描く(これより手前に出すものはこの値より大きくする)
     /// </summary>
-    private const int SORTING_ORDER = 1000;
+    public const int SORTING_ORDER = 1000;
 
     private Image fadeImage;
 
@@ -43,6 +43,8 @@ public class FadeController : MonoSingleton<FadeController>
         fadeImage.rectTransform.anchorMax = new Vector2(1f, 1f);
         fadeImage.rectTransform.sizeDelta = Vector2.zero;
         fadeImage.color = new Color(0f, 0f, 0f, 0f);
+        // 透明な間は入力を遮らない
+        fadeImage.raycastTarget = false;
     }
 
     /// <summary>
@@ -65,8 +67,10 @@ public class FadeController : MonoSingleton<FadeController>
     {
         // 途中のフェードは止めて、今の透明度から始める
         fadeImage.DOKill();
+        fadeImage.raycastTarget = true;
         fadeImage.DOFade(alpha, FADE_SECONDS).OnComplete(() =>
         {
+            fadeImage.raycastTarget = alpha > 0f;
             if (onFinished != null)
             {
                 onFinished();
