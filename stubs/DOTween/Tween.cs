@@ -14,7 +14,8 @@ namespace DG.Tweening
 
     /// <summary>
     /// One tween or sequence. Time runs after the delay; start values are captured when it starts playing
-    /// (for a nested tween: when its sequence reaches it). Easing is linear.
+    /// (for a nested tween: when its sequence reaches it). Tweeners ease with OutQuad, DOTween's default;
+    /// a sequence's own timeline is linear.
     /// </summary>
     public abstract class Tween
     {
@@ -142,7 +143,9 @@ namespace DG.Tweening
 
         internal override void Apply(double p)
         {
-            setter(duration > 0 ? (float)(p / duration) : 1f);
+            // OutQuad: f(t) = t(2 - t).
+            double t = duration > 0 ? p / duration : 1;
+            setter((float)(t * (2 - t)));
         }
     }
 

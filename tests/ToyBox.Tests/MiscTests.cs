@@ -3,7 +3,7 @@ using Xunit;
 
 namespace ToyBox.Tests
 {
-    /// <summary>The asset-bundle loader through the player's load command, and SetCanvasBounds on a scene's canvas.</summary>
+    /// <summary>The asset-bundle loader through the player's load command, SetCanvasBounds on a scene's canvas, and the DOTween sample scenes.</summary>
     public class MiscTests
     {
         [Fact]
@@ -32,6 +32,24 @@ namespace ToyBox.Tests
             EngineHost.SetScreen(1080, 2340, new Rect(0, 102, 1080, 2136));
             Player.Execute("scene StartUp");
             Assert.Contains("Canvas [bounds] match=0 safe area (0.00, 0.04)-(1.00, 0.96)", Player.Execute("screen"));
+        }
+
+        [Fact]
+        public void DOTween_samples_ease_out_quad_midway_and_reach_their_end_points()
+        {
+            TestServer.StartPlayer();
+            Player.Execute("scene Basics");
+            Player.Execute("wait 0.5");
+            Assert.Contains("CubeA pos=(0.47, 2.53, 0)", Player.Execute("screen"));
+            Player.Execute("wait 0.5");
+            Assert.Contains("CubeA pos=(0, 3, 0)", Player.Execute("screen"));
+
+            // Sequences: its X move spans the 2 s sequence, so the cube is at its far end after the first forward loop.
+            Player.Execute("scene Sequences");
+            Player.Execute("wait 0.5");
+            Assert.Contains("Cube pos=(-0.2, 1.53, 0)", Player.Execute("screen"));
+            Player.Execute("wait 1.5");
+            Assert.Contains("Cube pos=(2, 2, 0)", Player.Execute("screen"));
         }
     }
 }
