@@ -90,7 +90,7 @@ namespace ToyBox.Tests
             Assert.DoesNotContain("SearchStartAnimation", screen);
 
             var output = Player.Execute("tap TutorialModal(Clone)/Panel/TapClose");
-            Assert.Contains("[Audio] SE play shine", output);
+            Assert.Contains("[Audio] play shine volume", output);
             Assert.True(Shown(SafeArea + "SearchStartAnimation") && Shown(SafeArea + "UICurtain"));
             Player.Execute("wait 1.6");
             Assert.False(Shown(SafeArea + "SearchStartAnimation") || Shown(SafeArea + "UICurtain") || Shown("TutorialModal(Clone)"));

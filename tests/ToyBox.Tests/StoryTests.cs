@@ -58,7 +58,7 @@ namespace ToyBox.Tests
             Assert.Contains(Story + "Background image:back_07", Player.Screen());
             output += Player.Execute("wait 2");
 
-            Assert.Contains("[Audio] BGM stop story4", output);
+            Assert.Contains("[Audio] stop story4", output);
             Assert.Contains("user/updatetutorialflag", output);
             Assert.True(TutorialFlagOnServer());
             AssertSearchGameRequested(output);

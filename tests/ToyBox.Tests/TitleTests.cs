@@ -63,7 +63,7 @@ namespace ToyBox.Tests
 
             TestServer.StartPlayer(prefs);
             var output = Player.Execute("wait 5");
-            Assert.Contains("[Audio] BGM play title", output);
+            Assert.Contains("[Audio] play title volume", output);
             var screen = Player.Screen();
             Assert.Contains("Canvas/SafeArea/Background image:title_stage1", screen);
             Assert.Contains("Canvas/SafeArea/Background/TitleCharacters1(Clone)/Chara103 image:chara_103", screen);

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,7 +10,7 @@ namespace ToyBox
     /// BGM は RegisterBgm で曲を決めてから PlayBgm/StopBgm。SE は QuickPlaySe で名前から直接鳴らすか、
     /// RegisterSe でキーに登録して PlaySe で鳴らし、ReleaseSe で解放する。
     /// クリップは Define.BGM_PATH / Define.SE_PATH + 名前 から読み込む。
-    /// (スタンドインでは音を出さず、鳴らした内容をログに出す。フェード秒数と音量は出力に影響しない)
+    /// BGM と SE はそれぞれ自分の AudioSource で鳴らし、音量は BgmVolume/SeVolume に従う。
     /// </summary>
     public class AudioManager : MonoSingleton<AudioManager>
     {
@@ -20,7 +21,14 @@ namespace ToyBox
         /// 登録中の BGM
         /// </summary>
         private AudioClip bgmClip;
-        private bool isBgmPlaying;
+
+        private AudioSource bgmSource;
+        private AudioSource seSource;
+
+        /// <summary>
+        /// 実行中の BGM のフェード(無ければ null)
+        /// </summary>
+        private Coroutine bgmFade;
 
         /// <summary>
         /// RegisterSe で登録した SE(キー → クリップ)
@@ -29,13 +37,31 @@ namespace ToyBox
 
         protected override bool DoesNotDestroyOnLoad => true;
 
+        protected override void Awake()
+        {
+            base.Awake();
+            bgmSource = gameObject.AddComponent<AudioSource>();
+            bgmSource.loop = true;
+            // PlayOneShot で鳴らさない SE(ループ)用
+            seSource = gameObject.AddComponent<AudioSource>();
+            seSource.loop = true;
+        }
+
         /// <summary>
         /// BGM の音量(0～1)
         /// </summary>
         public float BgmVolume
         {
             get { return bgmVolume; }
-            set { bgmVolume = Mathf.Clamp01(value); }
+            set
+            {
+                bgmVolume = Mathf.Clamp01(value);
+                // フェード中はフェードが音量を決める
+                if (bgmFade == null)
+                {
+                    bgmSource.volume = bgmVolume;
+                }
+            }
         }
 
         /// <summary>
@@ -44,7 +70,11 @@ namespace ToyBox
         public float SeVolume
         {
             get { return seVolume; }
-            set { seVolume = Mathf.Clamp01(value); }
+            set
+            {
+                seVolume = Mathf.Clamp01(value);
+                seSource.volume = seVolume;
+            }
         }
 
         /// <summary>
@@ -67,8 +97,14 @@ namespace ToyBox
                 return;
             }
 
-            isBgmPlaying = true;
-            Debug.Log("[Audio] BGM play " + bgmClip.name);
+            StopBgmFade();
+            bgmSource.clip = bgmClip;
+            bgmSource.volume = fadeSeconds > 0f ? 0f : bgmVolume;
+            bgmSource.Play();
+            if (fadeSeconds > 0f)
+            {
+                bgmFade = StartCoroutine(FadeBgm(fadeSeconds, true));
+            }
         }
 
         /// <summary>
@@ -77,13 +113,50 @@ namespace ToyBox
         /// <param name="fadeSeconds">フェードアウトの秒数</param>
         public void StopBgm(float fadeSeconds = 0f)
         {
-            if (!isBgmPlaying)
+            if (!bgmSource.isPlaying)
             {
                 return;
             }
 
-            isBgmPlaying = false;
-            Debug.Log("[Audio] BGM stop " + bgmClip.name);
+            StopBgmFade();
+            if (fadeSeconds > 0f)
+            {
+                bgmFade = StartCoroutine(FadeBgm(fadeSeconds, false));
+            }
+            else
+            {
+                bgmSource.Stop();
+            }
+        }
+
+        /// <summary>
+        /// BGM の音量を fadeSeconds かけて、フェードインなら 0 から BgmVolume へ、
+        /// フェードアウトなら今の音量から 0 へ変え、0 にしたら止める
+        /// </summary>
+        private IEnumerator FadeBgm(float fadeSeconds, bool fadeIn)
+        {
+            float from = bgmSource.volume;
+            for (float t = 0f; t < fadeSeconds; t += Time.deltaTime)
+            {
+                bgmSource.volume = fadeIn ? bgmVolume * t / fadeSeconds : from * (1f - t / fadeSeconds);
+                yield return null;
+            }
+
+            bgmFade = null;
+            bgmSource.volume = fadeIn ? bgmVolume : 0f;
+            if (!fadeIn)
+            {
+                bgmSource.Stop();
+            }
+        }
+
+        private void StopBgmFade()
+        {
+            if (bgmFade != null)
+            {
+                StopCoroutine(bgmFade);
+                bgmFade = null;
+            }
         }
 
         /// <summary>
@@ -134,7 +207,15 @@ namespace ToyBox
             {
                 return;
             }
-            Debug.Log("[Audio] SE play " + clip.name + (isLoop ? " (loop)" : ""));
+            if (isLoop)
+            {
+                seSource.clip = clip;
+                seSource.Play();
+            }
+            else
+            {
+                seSource.PlayOneShot(clip);
+            }
         }
 
         private AudioClip LoadClip(string path)
