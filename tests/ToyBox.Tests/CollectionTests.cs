@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,6 +46,17 @@ namespace ToyBox.Tests
             Player.Execute("tap Canvas/SafeArea/Filters/ChildrensRoomButton");
             Assert.Contains("Canvas/SafeArea/CompText \"2/28\"", Player.Screen());
             Assert.Equal(28, EngineHost.Find(Content).transform.childCount);
+        }
+
+        [Fact]
+        public void Owning_all_28_shows_the_completion_button_which_opens_the_completion_modal()
+        {
+            StartInBook(new[] { 100, 207, 314, 421 }.SelectMany(first => Enumerable.Range(first, 7)).Select(id => (id, 40)).ToArray());
+            Assert.Contains("Canvas/SafeArea/CompText \"28/28\"", Player.Screen());
+            Player.Execute("tap Canvas/SafeArea/CompButton");
+            Assert.Contains("CompModal(Clone)/Panel/CompImage image:collection_complete", Player.Screen());
+            Player.Execute("tap CompModal(Clone)/Panel/CloseButton");
+            Assert.DoesNotContain("CompModal", Player.Screen());
         }
 
         [Fact]

@@ -110,7 +110,7 @@ namespace ToyBox.Tests
         }
 
         [Fact]
-        public void Settings_sliders_start_at_the_volumes_set_what_plays_save_it_and_StartUp_restores_them()
+        public void Settings_sliders_start_at_the_volumes_set_what_plays_and_save_it()
         {
             User(out var prefs);
             PlayerPrefs.SetFloat(Define.LOCAL_BGM_VOLUME, 0.4f);
@@ -122,11 +122,6 @@ namespace ToyBox.Tests
             var output = Run("slide ConfigurationModal(Clone)/Panel/BgmSlider 0.3", "slide ConfigurationModal(Clone)/Panel/SeSlider 0.2");
             Assert.Contains("[Audio] living volume 0.3", output);
             Assert.Equal((0.3f, 0.2f), (PlayerPrefs.GetFloat(Define.LOCAL_BGM_VOLUME), PlayerPrefs.GetFloat(Define.LOCAL_SE_VOLUME)));
-
-            TestServer.StartPlayer(prefs);
-            output = Player.Execute("wait 5");
-            Assert.Contains("[Audio] play title volume 0.3", output);
-            Assert.Contains("[Audio] play riseup volume 0.2", output);
         }
 
         [Fact]

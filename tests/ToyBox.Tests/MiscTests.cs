@@ -3,14 +3,14 @@ using Xunit;
 
 namespace ToyBox.Tests
 {
-    /// <summary>The asset-bundle loader through the player's load command, SetCanvasBounds on a scene's canvas, and the DOTween sample scenes.</summary>
+    /// <summary>The asset-bundle loader through the player's load and loadscene commands, SetCanvasBounds on a scene's canvas, and the DOTween sample scenes.</summary>
     public class MiscTests
     {
         [Fact]
-        public void Load_fetches_the_dependencies_first_and_a_name_not_in_the_map_ends_in_an_error()
+        public void Load_and_LoadScene_fetch_the_dependencies_first_and_a_name_not_in_the_map_ends_in_an_error()
         {
             TestServer.StartPlayer();
-            var queued = Player.Execute("load Cube.prefab") + Player.Execute("load nosuch") + Player.Execute("screen");
+            var queued = Player.Execute("load Cube.prefab") + Player.Execute("load nosuch") + Player.Execute("loadscene CubeScene") + Player.Execute("screen");
             Assert.Contains("[GUI] NotStarted: Cube.prefab", queued);
             Assert.Contains("[GUI] NotStarted: nosuch", queued);
 
@@ -19,6 +19,9 @@ namespace ToyBox.Tests
             Assert.True(textures >= 0 && textures < materials && materials < cubes, output);
             Assert.Contains("load Cube.prefab: finished, Cube", output);
             Assert.Contains("load nosuch: error", output);
+            Assert.True(cubes < output.IndexOf("200 scenes"), output);
+            Assert.Contains("loadscene CubeScene: finished, scene loaded", output);
+            Assert.Equal("Scene_StartUp", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name); // loaded beside it
         }
 
         [Fact]

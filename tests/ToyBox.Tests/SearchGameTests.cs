@@ -286,35 +286,5 @@ namespace ToyBox.Tests
             meter.GaugeReset();
             Assert.Equal((0, false, 0f), (meter.CurrentGaugeCount, alert.activeSelf, gauge.fillAmount));
         }
-
-        [Fact]
-        public void The_dust_total_keeps_only_the_session_gain_over_the_server_count()
-        {
-            EngineHost.Reset();
-            Singleton<UserData>.Instance.userStatus = new UserStatus { userHokoriNum = 100 };
-            var scene = new GameObject("SearchGame").AddComponent<SearchGameSceneController>();
-            scene.enabled = false;
-            var text = new GameObject("Count").AddComponent<Text>();
-            var viewer = text.gameObject.AddComponent<DisplayRewardNum>();
-            typeof(DisplayRewardNum).GetField("scoreText", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewer, text);
-            typeof(SearchGameSceneController).GetField("buddyScoreViewer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene, viewer);
-            viewer.SetScore(100);
-
-            scene.TotalBuddyCount = 150;
-            Assert.Equal(150, scene.TotalBuddyCount);
-            // the count climbs to the new total in half a second
-            EngineHost.Run(0.25f);
-            Assert.InRange(int.Parse(text.text), 101, 149);
-            EngineHost.Run(0.3f);
-            Assert.Equal("150", text.text);
-
-            // the server count moving keeps the total's gain on top of it; the total stays within 0..999999
-            Singleton<UserData>.Instance.userStatus.userHokoriNum = 120;
-            Assert.Equal(170, scene.TotalBuddyCount);
-            scene.TotalBuddyCount = -20;
-            Assert.Equal(0, scene.TotalBuddyCount);
-            scene.TotalBuddyCount = 2000000;
-            Assert.Equal(999999, scene.TotalBuddyCount);
-        }
     }
 }

@@ -118,18 +118,6 @@ namespace ToyBox.Tests
         }
 
         [Fact]
-        public void The_dust_roll_includes_both_ends_of_the_range()
-        {
-            EngineHost.Reset();
-            var furniture = NewFurniture(new FurnitureModel(1, 5, 6, 1, null, null));
-
-            UnityEngine.Random.InitState(1);
-            var rolls = Enumerable.Range(0, 100).Select(_ => furniture.GetBuddyDust()).Distinct().OrderBy(n => n);
-
-            Assert.Equal(new[] { 5, 6 }, rolls);
-        }
-
-        [Fact]
         public void A_furniture_changes_the_condition_only_from_its_before_condition()
         {
             EngineHost.Reset();

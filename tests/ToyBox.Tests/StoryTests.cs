@@ -11,13 +11,6 @@ namespace ToyBox.Tests
     {
         const string Story = "Canvas/SafeArea/";
 
-        // The scene is loaded, or asked for while no builder for it exists yet.
-        static void AssertSearchGameRequested(string output)
-        {
-            var name = Define.SCENE_ + GameScene.SearchGame;
-            Assert.True(SceneManager.GetActiveScene().name == name || output.Contains("Scene " + name + " is not built yet"), output);
-        }
-
         static bool TapIconShown => EngineHost.Find(Story + "TapIcon") is GameObject icon && icon.activeInHierarchy;
 
         static bool TutorialFlagOnServer()
@@ -39,8 +32,9 @@ namespace ToyBox.Tests
             Assert.Equal(Define.SCENE_ + GameScene.Story, SceneManager.GetActiveScene().name);
             Assert.False(TutorialFlagOnServer());
 
-            // The first line is typing; a tap shows all of it; no skip before the tutorial is cleared.
+            // The Story fades in; the first line is typing; a tap shows all of it; no skip before the tutorial is cleared.
             var screen = Player.Screen();
+            Assert.Contains("FadeController/FadeImage image:- alpha=0", screen);
             Assert.DoesNotContain("SkipButton", screen);
             Assert.DoesNotContain("奇跡がおきたのです。\"", screen);
             Player.Execute("tap " + Story + "TapArea");
@@ -61,7 +55,7 @@ namespace ToyBox.Tests
             Assert.Contains("[Audio] stop story4", output);
             Assert.Contains("user/updatetutorialflag", output);
             Assert.True(TutorialFlagOnServer());
-            AssertSearchGameRequested(output);
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Scene_SearchGame", 3));
         }
 
         [Fact]
@@ -78,7 +72,7 @@ namespace ToyBox.Tests
 
             var output = Player.Execute("tap " + Story + "SkipButton") + Player.Execute("wait 1");
             Assert.DoesNotContain("user/updatetutorialflag", output);
-            AssertSearchGameRequested(output);
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Scene_SearchGame", 3));
         }
     }
 }

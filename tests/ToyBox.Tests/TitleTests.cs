@@ -12,13 +12,6 @@ namespace ToyBox.Tests
     {
         const string TapArea = "Canvas/SafeArea/TapArea";
 
-        // The scene is loaded, or asked for while no builder for it exists yet.
-        static void AssertSceneRequested(GameScene scene, string output)
-        {
-            var name = Define.SCENE_ + scene;
-            Assert.True(SceneManager.GetActiveScene().name == name || output.Contains("Scene " + name + " is not built yet"), output);
-        }
-
         [Fact]
         public void StartUp_restores_the_saved_volumes_then_goes_to_the_title()
         {
@@ -49,11 +42,12 @@ namespace ToyBox.Tests
             Assert.Single(EngineHost.Roots, r => r.name == "UserTermsYesNoModal(Clone)");
             Assert.Contains("UserTermsYesNoModal(Clone)/Panel/Terms \"利用規約\\n\\nこのゲームはテスト用のサーバー", Player.Screen());
 
-            var output = Player.Execute("tap UserTermsYesNoModal(Clone)/Panel/YesButton") + Player.Execute("wait 2");
+            Player.Execute("tap UserTermsYesNoModal(Clone)/Panel/YesButton");
+            Player.Execute("wait 2");
             var uuid = PlayerPrefs.GetString("uuid");
             Assert.NotEqual("", uuid);
             Assert.Contains("\"code\":\"200\"", TestServer.Post("user/login", JsonSerializer.Serialize(new { uuid })));
-            AssertSceneRequested(GameScene.Story, output);
+            Assert.Equal("Scene_Story", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -71,8 +65,9 @@ namespace ToyBox.Tests
             Assert.Contains("Canvas/SafeArea/Background/TitleCharacters1(Clone)/Chara103 image:chara_103", screen);
             Assert.DoesNotContain("Chara104", screen);
 
-            output = Player.Execute("tap " + TapArea) + Player.Execute("wait 1");
-            AssertSceneRequested(GameScene.SearchGame, output);
+            Player.Execute("tap " + TapArea);
+            Player.Execute("wait 3");
+            Assert.Equal("Scene_SearchGame", SceneManager.GetActiveScene().name);
         }
     }
 }
