@@ -55,19 +55,12 @@ public class ConditionEventBanner : BannerController
     }
 
     /// <summary>
-    /// 表示する秒数が過ぎたらモーダルを出す。モーダルが無ければそのまま閉じる
+    /// 表示する秒数が過ぎたらモーダルを出す
     /// </summary>
     private IEnumerator PopUpModalAfterDisplay()
     {
         yield return new WaitForSeconds(displaySeconds);
 
-        if (PopUpModal != null)
-        {
-            PopUpModal(Hide);
-        }
-        else
-        {
-            Hide();
-        }
+        PopUpModal(Hide);
     }
 }

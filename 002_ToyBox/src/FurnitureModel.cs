@@ -58,9 +58,6 @@ public class FurnitureModel
     }
 
     [SerializeField]
-    private int furnitureId; //家具ID
-
-    [SerializeField]
     private int minDust; //手に入るほこりの最小数
 
     [SerializeField]
@@ -75,7 +72,6 @@ public class FurnitureModel
     [SerializeField]
     private List<CharacterInfo> characterInfoList; //見つかるキャラ
 
-    public int FurnitureId { get { return furnitureId; } }
     public int MinDust { get { return minDust; } }
     public int MaxDust { get { return maxDust; } }
     public int DefaultConditionId { get { return defaultConditionId; } }
@@ -85,7 +81,7 @@ public class FurnitureModel
     /// <summary>
     /// FurnitureModelの初期化
     /// </summary>
-    /// <param name="furnitureId">家具ID</param>
+    /// <param name="furnitureId">家具ID(使わない。家具IDは FurnitureController が持つ)</param>
     /// <param name="minDust">手に入るほこりの最小数</param>
     /// <param name="maxDust">手に入るほこりの最大数(この数も含む)</param>
     /// <param name="defaultConditionId">状態が変化しない時に渡す状態ID</param>
@@ -93,7 +89,6 @@ public class FurnitureModel
     /// <param name="characterInfos">見つかるキャラ。nullなら空で始める</param>
     public FurnitureModel(int furnitureId, int minDust, int maxDust, int defaultConditionId, ConditionInfo conditionInfo, List<CharacterInfo> characterInfos)
     {
-        this.furnitureId = furnitureId;
         this.minDust = minDust;
         this.maxDust = maxDust;
         this.defaultConditionId = defaultConditionId;

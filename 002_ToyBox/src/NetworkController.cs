@@ -88,12 +88,6 @@ public class NetworkController : MonoSingleton<NetworkController>
     private void OnConnectionLost(ConnectContainer container)
     {
         var modal = InstantiateModal(CONTINUE_MODAL) as ContinueModal;
-        if (modal == null)
-        {
-            BackToTitle();
-            return;
-        }
-
         modal.SetCallBack((isContinue) =>
         {
             //同じリクエストを送り直す
@@ -106,12 +100,6 @@ public class NetworkController : MonoSingleton<NetworkController>
     private void PopUpMessageModal(string title, string message, Action onFinished)
     {
         var modal = InstantiateModal(Define.COMMON_MESSAGE_MODAL) as CommonMessageModal;
-        if (modal == null)
-        {
-            if (onFinished != null) onFinished();
-            return;
-        }
-
         modal.SetModalTitle(title);
         modal.SetModalMessage(message);
         modal.Show(onFinished);
@@ -120,11 +108,6 @@ public class NetworkController : MonoSingleton<NetworkController>
     private ModalController InstantiateModal(string modalName)
     {
         var prefab = Resources.Load<GameObject>(Define.MODAL_PATH + modalName);
-        if (prefab == null)
-        {
-            Debug.LogError(Define.MODAL_PATH + modalName + " not found");
-            return null;
-        }
 
         //フェードの覆いより手前に出す(失敗時はまだフェードインしていないため)
         var modal = Instantiate(prefab);

@@ -3,16 +3,13 @@
 /// </summary>
 public class UserInfo
 {
-    private int userId;
-    private string uuid;
     private string authToken;
 
     public string AuthToken { get { return authToken; } }
 
+    // userId と uuid はどこからも読まれないので持たない
     public UserInfo(int userId, string uuid, string authToken)
     {
-        this.userId = userId;
-        this.uuid = uuid;
         this.authToken = authToken;
     }
 }

@@ -16,14 +16,10 @@ public class ModalGenerator : MonoBehaviour
     /// モーダルのプレハブをシーン直下に生成し、その ModalController を返す。
     /// </summary>
     /// <param name="modalPrefab">ルートに Canvas と ModalController を持つプレハブ</param>
-    /// <param name="modalName">生成したオブジェクトの名前。空ならプレハブ名のまま</param>
+    /// <param name="modalName">使わない(呼び出し側はどれも空を渡す)</param>
     protected ModalController InstantiateModal(GameObject modalPrefab, string modalName = "")
     {
         GameObject modal = Instantiate(modalPrefab);
-        if (!string.IsNullOrEmpty(modalName))
-        {
-            modal.name = modalName;
-        }
 
         if (modalCamera != null)
         {
@@ -35,16 +31,7 @@ public class ModalGenerator : MonoBehaviour
             }
         }
 
-        ModalController controller = modal.GetComponent<ModalController>();
-        if (controller == null)
-        {
-            controller = modal.GetComponentInChildren<ModalController>();
-        }
-        if (controller == null)
-        {
-            Debug.LogError("[ToyBox]プレハブにModalControllerを設定してください");
-        }
-        return controller;
+        return modal.GetComponent<ModalController>();
     }
 
     /// <summary>
@@ -71,20 +58,14 @@ public class ModalGenerator : MonoBehaviour
     /// <summary>
     /// タイトルと本文を設定した YesNo モーダルを表示する。
     /// </summary>
-    /// <param name="yesNoModalPrefab">CommonYesNoModal を持つプレハブ。null なら共通のもの</param>
+    /// <param name="yesNoModalPrefab">CommonYesNoModal を持つプレハブ</param>
     /// <param name="onFinished">閉じた後に Yes なら true、それ以外は false で呼ばれる</param>
     public void PopUpCommonYesNoModal(GameObject yesNoModalPrefab, string title, string message, Action<bool> onFinished)
     {
-        if (yesNoModalPrefab == null)
-        {
-            yesNoModalPrefab = Resources.Load<GameObject>(Define.MODAL_PATH + Define.COMMON_YES_NO_MODAL);
-        }
-
         var modal = InstantiateModal(yesNoModalPrefab) as CommonYesNoModal;
         modal.SetModalTitle(title);
         modal.SetModalMessage(message);
-        // CommonYesNoModal.OnAfterClose はコールバックを null チェックせずに呼ぶ
-        modal.SetCallBack(onFinished ?? (result => { }));
+        modal.SetCallBack(onFinished);
         modal.Show();
     }
 }

@@ -12,7 +12,7 @@ public class SceneController : MonoBehaviour
 {
     #region SerializeField
     /// <summary>
-    /// シーンの基本カメラ。未設定ならシーン内から探す。
+    /// シーンの基本カメラ
     /// </summary>
     [SerializeField, Header("シーンの基本カメラ")]
     private Camera defaultCamera;
@@ -30,14 +30,7 @@ public class SceneController : MonoBehaviour
 
     protected Camera DefaultCamera
     {
-        get
-        {
-            if (defaultCamera == null)
-            {
-                defaultCamera = FindObjectOfType<Camera>();
-            }
-            return defaultCamera;
-        }
+        get { return defaultCamera; }
     }
 
     protected virtual void Start()
