@@ -1,4 +1,4 @@
-// Replacement for DOTween (DG.Tweening): DOTween and DOVirtual, and the frame update that plays all tweens.
+// Replacement for DOTween (DG.Tweening): DOTween and the frame update that plays all tweens.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -116,18 +116,6 @@ namespace DG.Tweening
                 }
             }
             active.RemoveAll(t => t.killed);
-        }
-    }
-
-    public static class DOVirtual
-    {
-        /// <summary>Calls callback after delay seconds (an empty sequence that long).</summary>
-        public static Tween DelayedCall(float delay, TweenCallback callback)
-        {
-            Sequence s = DOTween.Sequence();
-            s.duration = delay;
-            s.onComplete = callback;
-            return s;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Replacement for DOTween's UI module (DG.Tweening.DOTweenModuleUI): fades, fill amount and anchored position.
+// Replacement for DOTween's UI module (DG.Tweening.DOTweenModuleUI): fades and fill amount.
 using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +10,7 @@ namespace DG.Tweening
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             return Tweens.Make(new Tweener(), () => target.color.a, a => { Color c = target.color; target.color = new Color(c.r, c.g, c.b, a); },
-                endValue, duration, target, Tweens.LerpFloat(false), Tweens.Add);
+                endValue, duration, target, Tweens.Lerp, Tweens.Add);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
@@ -18,21 +18,11 @@ namespace DG.Tweening
             return DOFade((Graphic)target, endValue, duration);
         }
 
-        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            return Tweens.Make(new Tweener(), () => target.alpha, a => target.alpha = a, endValue, duration, target, Tweens.LerpFloat(false), Tweens.Add);
-        }
-
         /// <summary>endValue is kept within 0..1.</summary>
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
             endValue = endValue > 1f ? 1f : endValue < 0f ? 0f : endValue;
-            return Tweens.Make(new Tweener(), () => target.fillAmount, x => target.fillAmount = x, endValue, duration, target, Tweens.LerpFloat(false), Tweens.Add);
-        }
-
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
-        {
-            return Tweens.Make(new Tweener(), () => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration, target, Tweens.Lerp2(snapping), Tweens.Add);
+            return Tweens.Make(new Tweener(), () => target.fillAmount, x => target.fillAmount = x, endValue, duration, target, Tweens.Lerp, Tweens.Add);
         }
     }
 }

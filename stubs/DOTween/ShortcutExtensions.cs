@@ -7,30 +7,30 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return Tweens.Make(new Tweener(), () => target.position, x => target.position = x, endValue, duration, target, Tweens.Lerp(snapping), Tweens.Add);
+            return Tweens.Make(new Tweener(), () => target.position, x => target.position = x, endValue, duration, target, Tweens.Lerp, Tweens.Add);
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
             return Tweens.Make(new Tweener(), () => target.position.x, x => { Vector3 p = target.position; p.x = x; target.position = p; },
-                endValue, duration, target, Tweens.LerpFloat(snapping), Tweens.Add);
+                endValue, duration, target, Tweens.Lerp, Tweens.Add);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return Tweens.Make(new Tweener(), () => target.position.y, y => { Vector3 p = target.position; p.y = y; target.position = p; },
-                endValue, duration, target, Tweens.LerpFloat(snapping), Tweens.Add);
+                endValue, duration, target, Tweens.Lerp, Tweens.Add);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return Tweens.Make(new Tweener(), () => target.localPosition, x => target.localPosition = x, endValue, duration, target, Tweens.Lerp(snapping), Tweens.Add);
+            return Tweens.Make(new Tweener(), () => target.localPosition, x => target.localPosition = x, endValue, duration, target, Tweens.Lerp, Tweens.Add);
         }
 
         /// <summary>Moves to endValue in numJumps parabolic hops jumpPower high.</summary>
-        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             int jumps = Math.Max(numJumps, 1);
             Func<Vector3, Vector3, float, Vector3> lerp = (a, b, f) =>
@@ -38,7 +38,7 @@ namespace DG.Tweening
                 Vector3 v = Tweens.Lerp(a, b, f);
                 float hop = f * jumps - MathF.Floor(f * jumps);
                 v.y += jumpPower * 4f * hop * (1f - hop);
-                return Tweens.Snap(v, snapping);
+                return v;
             };
             Tweener jump = Tweens.Make(new Tweener(), () => target.position, x => target.position = x, endValue, duration, target, lerp, Tweens.Add);
             Sequence s = DOTween.Sequence();
@@ -55,37 +55,27 @@ namespace DG.Tweening
             return Tweens.Make(new Tweener(), () => target.eulerAngles, x => target.eulerAngles = x, endValue, duration, target, lerp, Tweens.Add);
         }
 
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
-        {
-            return Tweens.Make(new Tweener(), () => target.localScale, x => target.localScale = x, endValue, duration, target, Tweens.Lerp(false), Tweens.Add);
-        }
-
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        }
-
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
             return Tweens.Make(new Tweener(), () => target.localScale.y, y => { Vector3 s = target.localScale; s.y = y; target.localScale = s; },
-                endValue, duration, target, Tweens.LerpFloat(false), Tweens.Add);
+                endValue, duration, target, Tweens.Lerp, Tweens.Add);
         }
 
         public static Tweener DOFloat(this Material target, float endValue, string property, float duration)
         {
             return Tweens.Make(new Tweener(), () => target.GetFloat(property), x => target.SetFloat(property, x),
-                endValue, duration, target, Tweens.LerpFloat(false), Tweens.Add);
+                endValue, duration, target, Tweens.Lerp, Tweens.Add);
         }
 
-        /// <summary>Kills the playing tweens made on this component (with complete: sent to their end first); returns how many.</summary>
-        public static int DOKill(this Component target, bool complete = false)
+        /// <summary>Kills the playing tweens made on this component; returns how many.</summary>
+        public static int DOKill(this Component target)
         {
             int count = 0;
             foreach (Tween t in DOTween.Active.ToArray())
             {
                 if (!t.killed && ReferenceEquals(t.target, target))
                 {
-                    t.Kill(complete);
+                    t.killed = true;
                     count++;
                 }
             }
@@ -117,11 +107,6 @@ namespace DG.Tweening
             return a + b;
         }
 
-        internal static Vector2 Add(Vector2 a, Vector2 b)
-        {
-            return a + b;
-        }
-
         internal static Vector3 Add(Vector3 a, Vector3 b)
         {
             return a + b;
@@ -132,34 +117,9 @@ namespace DG.Tweening
             return a + (b - a) * f;
         }
 
-        internal static Vector2 Lerp(Vector2 a, Vector2 b, float f)
-        {
-            return new Vector2(Lerp(a.x, b.x, f), Lerp(a.y, b.y, f));
-        }
-
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float f)
         {
             return new Vector3(Lerp(a.x, b.x, f), Lerp(a.y, b.y, f), Lerp(a.z, b.z, f));
-        }
-
-        internal static Func<float, float, float, float> LerpFloat(bool snapping)
-        {
-            return (a, b, f) => snapping ? MathF.Round(Lerp(a, b, f)) : Lerp(a, b, f);
-        }
-
-        internal static Func<Vector2, Vector2, float, Vector2> Lerp2(bool snapping)
-        {
-            return (a, b, f) => snapping ? new Vector2(MathF.Round(Lerp(a.x, b.x, f)), MathF.Round(Lerp(a.y, b.y, f))) : Lerp(a, b, f);
-        }
-
-        internal static Func<Vector3, Vector3, float, Vector3> Lerp(bool snapping)
-        {
-            return (a, b, f) => Snap(Lerp(a, b, f), snapping);
-        }
-
-        internal static Vector3 Snap(Vector3 v, bool snapping)
-        {
-            return snapping ? new Vector3(MathF.Round(v.x), MathF.Round(v.y), MathF.Round(v.z)) : v;
         }
 
         /// <summary>Shortest signed turn from a to b in degrees (-180..180].</summary>

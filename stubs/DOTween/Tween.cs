@@ -13,7 +13,7 @@ namespace DG.Tweening
     }
 
     /// <summary>
-    /// One tween or sequence. Time runs after the delay; start values are captured when it starts playing
+    /// One tween or sequence. Start values are captured when it starts playing
     /// (for a nested tween: when its sequence reaches it). Tweeners ease with OutQuad, DOTween's default;
     /// a sequence's own timeline is linear.
     /// </summary>
@@ -23,19 +23,15 @@ namespace DG.Tweening
 
         internal object target;
         internal float duration;
-        internal float delay;
         internal int loops = 1;
         internal LoopType loopType = LoopType.Restart;
         internal bool isRelative;
         internal TweenCallback onComplete;
         internal bool killed;
         internal bool started;
-        internal Sequence sequenceParent;
         internal float sequencedPosition;
         internal double sequencedTime = -1;
 
-        double delayElapsed;
-        bool delayDone;
         double elapsed;
         int lastLoop = -1;
 
@@ -67,19 +63,8 @@ namespace DG.Tweening
         /// <summary>Moves a playing root tween on by dt seconds; true when it reached its end.</summary>
         internal bool Advance(float dt)
         {
-            double step = dt;
-            if (!delayDone)
-            {
-                delayElapsed += dt;
-                if (delayElapsed < delay - Epsilon)
-                {
-                    return false;
-                }
-                delayDone = true;
-                step = Math.Max(0, delayElapsed - delay);
-            }
             StartIfNeeded();
-            elapsed += step;
+            elapsed += dt;
             return Goto(elapsed);
         }
 
@@ -113,21 +98,6 @@ namespace DG.Tweening
         {
             return loopType == LoopType.Yoyo && loop % 2 == 1;
         }
-
-        /// <summary>Goes to the end and calls OnComplete (infinite loops just stop), as DOTween's Complete.</summary>
-        internal void Complete()
-        {
-            if (loops < 0)
-            {
-                return;
-            }
-            StartIfNeeded();
-            Goto(FullDuration);
-            if (onComplete != null)
-            {
-                onComplete();
-            }
-        }
     }
 
     /// <summary>A tween of one value through a getter and a setter.</summary>
@@ -159,10 +129,8 @@ namespace DG.Tweening
         internal void InsertAt(float atPosition, Tween t)
         {
             DOTween.Remove(t);
-            t.sequenceParent = this;
-            t.sequencedPosition = atPosition + t.delay;
-            t.delay = 0;
-            lastInsertTime = t.sequencedPosition;
+            t.sequencedPosition = atPosition;
+            lastInsertTime = atPosition;
             duration = (float)Math.Max(duration, t.sequencedPosition + t.FullDuration);
             children.Add(t);
         }

@@ -1,4 +1,4 @@
-// Replacement for DOTween (DG.Tweening): TweenSettingsExtensions and TweenExtensions (chained settings, Sequence building, Kill, Duration).
+// Replacement for DOTween (DG.Tweening): TweenSettingsExtensions and TweenExtensions (chained settings, Sequence building, Duration).
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -24,12 +24,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.delay = delay;
-            return t;
-        }
-
         public static Sequence Append(this Sequence s, Tween t)
         {
             s.InsertAt(s.duration, t);
@@ -52,27 +46,9 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        /// <summary>Stops the tween; with complete it first goes to its end and calls OnComplete.</summary>
-        public static void Kill(this Tween t, bool complete = false)
+        /// <summary>Length with all loops; infinite loops give Infinity.</summary>
+        public static float Duration(this Tween t)
         {
-            if (t.killed)
-            {
-                return;
-            }
-            t.killed = true;
-            if (complete)
-            {
-                t.Complete();
-            }
-        }
-
-        /// <summary>Length without the delay; infinite loops give Infinity.</summary>
-        public static float Duration(this Tween t, bool includeLoops = true)
-        {
-            if (!includeLoops)
-            {
-                return t.duration;
-            }
             return (float)t.FullDuration;
         }
     }

@@ -71,7 +71,7 @@ namespace MiniJSON
             }
         }
 
-        /// <summary>Writes dictionaries, lists, strings, numbers, bools and null as JSON; other objects as their ToString().</summary>
+        /// <summary>Writes what the game sends as JSON: dictionaries, strings, null and integers.</summary>
         public static string Serialize(object obj)
         {
             using (var stream = new MemoryStream())
@@ -94,9 +94,6 @@ namespace MiniJSON
                 case string text:
                     writer.WriteStringValue(text);
                     break;
-                case bool flag:
-                    writer.WriteBooleanValue(flag);
-                    break;
                 case IDictionary dictionary:
                     writer.WriteStartObject();
                     foreach (DictionaryEntry entry in dictionary)
@@ -106,34 +103,8 @@ namespace MiniJSON
                     }
                     writer.WriteEndObject();
                     break;
-                case IEnumerable items:
-                    writer.WriteStartArray();
-                    foreach (object item in items)
-                    {
-                        Write(writer, item);
-                    }
-                    writer.WriteEndArray();
-                    break;
-                case Enum _:
-                    writer.WriteNumberValue(Convert.ToInt64(value));
-                    break;
-                case sbyte _: case byte _: case short _: case ushort _: case int _: case uint _: case long _:
-                    writer.WriteNumberValue(Convert.ToInt64(value));
-                    break;
-                case ulong number:
-                    writer.WriteNumberValue(number);
-                    break;
-                case decimal number:
-                    writer.WriteNumberValue(number);
-                    break;
-                case float number when float.IsFinite(number):
-                    writer.WriteNumberValue(number);
-                    break;
-                case double number when double.IsFinite(number):
-                    writer.WriteNumberValue(number);
-                    break;
                 default:
-                    writer.WriteStringValue(value.ToString());
+                    writer.WriteNumberValue(Convert.ToInt64(value));
                     break;
             }
         }

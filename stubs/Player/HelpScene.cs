@@ -22,7 +22,6 @@ public static class HelpScene
     {
         var camera = B.Camera();
         var safeArea = B.SafeArea(B.Canvas());
-        B.Text("Title", safeArea, "ヘルプ");
         var back = B.Button("BackButton", safeArea, "button_back");
 
         // The controller puts a copy of this button per topic beside it.

@@ -73,7 +73,6 @@ public static class HidePrefabs
         Prefabs.Register("Prefabs/ChanceModal", () =>
         {
             var modal = B.Modal<CommonYesNoModal>("ChanceModal", out var panel);
-            B.Image("AdsIcon", panel, "icon_ads");
             B.Set(modal, "title", B.Text("Title", panel));
             B.Set(modal, "mainText", B.Text("Message", panel));
             B.Set(modal, "yesButton", B.Button("YesButton", panel, "button_yes"));
@@ -87,7 +86,6 @@ public static class HidePrefabs
     static GameObject HideModeBanner()
     {
         var root = B.Canvas("HideModeBanner");
-        B.Image("Drum", root, "hide_drum");
         var area = B.Image("SwipeArea", root, "hide_swipe_area").gameObject;
         B.Add<SwipeArea>(area);
         var buddies = B.Image("Buddies", root, "hide_buddies");

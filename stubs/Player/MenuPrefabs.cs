@@ -63,7 +63,6 @@ public static class MenuPrefabs
         Prefabs.Register("Prefabs/ConfigurationModal", () =>
         {
             var modal = B.Modal<ConfigurationModal>("ConfigurationModal", out var panel);
-            B.Text("Title", panel, "せってい");
             var bgm = B.Slider("BgmSlider", panel);
             var se = B.Slider("SeSlider", panel);
             var volume = B.Add<VolumeSettings>(modal.gameObject, ("bgmSlider", bgm), ("seSlider", se));

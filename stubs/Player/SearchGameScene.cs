@@ -26,7 +26,6 @@ public static class SearchGameScene
         var menuButton = Button("MenuButton", header, "button_menu", "メニュー");
         var stageSelectButton = Button("StageSelectButton", header, "button_stage_select", "へやをえらぶ");
         var collectionButton = Button("CollectionButton", header, "button_collection", "ずかん");
-        B.Image("BuddyIcon", header, "icon_buddy");
         var score = B.Text("BuddyCount", header, "0");
         var scoreViewer = B.Add<DisplayRewardNum>(score.gameObject, ("scoreText", score));
 

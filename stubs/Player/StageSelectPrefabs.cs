@@ -22,7 +22,6 @@ public static class StageSelectPrefabs
         Prefabs.Register("Prefabs/ReleaseRoomModal", () =>
         {
             var modal = B.Modal<ReleaseRoomModal>("ReleaseRoomModal", out var panel);
-            B.Image("Key", panel, "release_key");
             B.Set(modal, "releaseButton", B.Button("ReleaseButton", panel, "button_release"));
             B.Set(modal, "closeButton", B.Button("CloseButton", panel, "button_close"));
             return modal.gameObject;

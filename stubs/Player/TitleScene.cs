@@ -18,7 +18,6 @@ public static class TitleScene
         Prefabs.Register("UserTermsYesNoModal", () =>
         {
             var modal = B.Modal<UserTermsYesNoModal>("UserTermsYesNoModal", out var panel);
-            B.Text("Title", panel, Define.MODAL_TEXT_USER_TERMS);
             B.Set(modal, "mainText", B.UI("Terms", panel, typeof(TextCustom)));
             B.Set(modal, "yesButton", B.Button("YesButton", panel, "button_agree"));
             return modal.gameObject;
@@ -27,7 +26,6 @@ public static class TitleScene
         Prefabs.Register("UserTermsModal", () =>
         {
             var modal = B.Modal<UserTermsModal>("UserTermsModal", out var panel);
-            B.Text("Title", panel, Define.MODAL_TEXT_USER_TERMS);
             B.Set(modal, "mainText", B.UI("Terms", panel, typeof(TextCustom)));
             B.Set(modal, "closeButton", B.Button("CloseButton", panel, "button_close"));
             return modal.gameObject;

@@ -32,16 +32,13 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             ShowResult result;
-            // An ad that is not ready (or an unknown setting) fails, as the service answers then.
-            if (!IsReady(placementId) || !Enum.TryParse(NextResult, true, out result) || !Enum.IsDefined(result))
+            // An unknown setting fails, as the service answers then (the game shows only ads that are ready).
+            if (!Enum.TryParse(NextResult, true, out result) || !Enum.IsDefined(result))
             {
                 result = ShowResult.Failed;
             }
             Console.WriteLine("[Ads] " + placementId + ": " + result);
-            if (showOptions != null && showOptions.resultCallback != null)
-            {
-                showOptions.resultCallback(result);
-            }
+            showOptions.resultCallback(result);
         }
     }
 }

@@ -14,7 +14,7 @@
 //                 makes placeholders for): Resources.Load(path or name without extension, type), i.e. a blank object
 //                 with that name. Any other type name: Resources.Load(path or name without extension), e.g. a data asset.
 //   "AssetBundleManifest"  the manifest; the entry also holds
-//                 "bundles": { "<bundle name>": { "hash": "<32 hex digits>", "dependencies": ["<bundle name>", ...] }, ... }
+//                 "bundles": { "<bundle name>": { "dependencies": ["<bundle name>", ...] }, ... }  (a "hash" is ignored)
 // Each scene name is registered with SceneManager (unless a builder is registered already) as a scene whose
 // builder creates one empty root object named after the scene, so SceneManager.LoadSceneAsync(name, Additive) loads it.
 // AssetBundleLoader reads its manifest bundle "ManifestBundle", whose manifest asset is named "AssetBundleManifest"
@@ -111,32 +111,11 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Hash128 GetAssetBundleHash(string assetBundleName) =>
-            m_Bundles.TryGetValue(assetBundleName, out var info) ? info.hash : default;
+        public Hash128 GetAssetBundleHash(string assetBundleName) => default;
     }
 
-    public struct Hash128 : IEquatable<Hash128>
-    {
-        readonly ulong m_Hi, m_Lo;
-        public Hash128(ulong hi, ulong lo) { m_Hi = hi; m_Lo = lo; }
-
-        /// <summary>Up to 32 hex digits; missing digits count as 0 (at the end), invalid input gives the zero hash.</summary>
-        public static Hash128 Parse(string hashString)
-        {
-            var hex = (hashString ?? "").Trim();
-            if (hex.Length > 32 || !hex.All(Uri.IsHexDigit)) return default;
-            hex = hex.PadRight(32, '0');
-            return new Hash128(Convert.ToUInt64(hex.Substring(0, 16), 16), Convert.ToUInt64(hex.Substring(16), 16));
-        }
-
-        public bool isValid => m_Hi != 0 || m_Lo != 0;
-        public static bool operator ==(Hash128 a, Hash128 b) => a.Equals(b);
-        public static bool operator !=(Hash128 a, Hash128 b) => !a.Equals(b);
-        public bool Equals(Hash128 o) => m_Hi == o.m_Hi && m_Lo == o.m_Lo;
-        public override bool Equals(object o) => o is Hash128 h && Equals(h);
-        public override int GetHashCode() => HashCode.Combine(m_Hi, m_Lo);
-        public override string ToString() => m_Hi.ToString("x16") + m_Lo.ToString("x16");
-    }
+    // Downloads aren't cached here, so a bundle's hash is never compared and carries no value.
+    public struct Hash128 { }
 
     public static class Caching
     {
@@ -145,7 +124,6 @@ namespace UnityEngine
 
     internal sealed class BundleInfo
     {
-        public Hash128 hash;
         public string[] dependencies = Array.Empty<string>();
     }
 
@@ -197,7 +175,6 @@ namespace UnityEngine
                                 foreach (var b in bundles.EnumerateObject())
                                     entry.bundles[b.Name] = new BundleInfo
                                     {
-                                        hash = Hash128.Parse(Str(b.Value, "hash")),
                                         dependencies = b.Value.TryGetProperty("dependencies", out var deps)
                                             ? deps.EnumerateArray().Select(d => d.GetString()).ToArray()
                                             : Array.Empty<string>(),

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): asset placeholders (Sprite, Texture, Material, AudioClip), Camera, Canvas, CanvasGroup, Animator, attributes.
+// Stand-in for the Unity engine (UnityEngine): asset placeholders (Sprite, Texture, Material, AudioClip), Camera, Canvas, Animator, attributes.
 using System;
 using System.Collections.Generic;
 
@@ -18,17 +18,17 @@ namespace UnityEngine
 
     public sealed class Material : Object
     {
-        Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         Dictionary<string, float> floats = new Dictionary<string, float>();
         internal Material() { }
-        public void SetTexture(string name, Texture value) => textures[name] = value;
+        /// <summary>Nothing is drawn here, so it keeps no textures.</summary>
+        public void SetTexture(string name, Texture value) { }
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
     }
 
     public sealed class Camera : Behaviour { }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
     public sealed class Canvas : Behaviour
     {
@@ -37,21 +37,12 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
     }
 
-    public sealed class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1f;
-        public bool blocksRaycasts { get; set; } = true;
-    }
-
     public struct AnimatorStateInfo { }
 
     public sealed class AnimationEvent
     {
         public float time;
         public string functionName;
-        public string stringParameter;
-        public int intParameter;
-        public float floatParameter;
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -73,7 +64,6 @@ namespace UnityEngine
         }
 
         List<State> states = new List<State>();
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
         [NonSerialized] State current;
         [NonSerialized] float stateTime;
         [NonSerialized] HashSet<AnimationEvent> fired = new HashSet<AnimationEvent>();
@@ -83,8 +73,8 @@ namespace UnityEngine
 
         public void AddBehaviour(string state, StateMachineBehaviour behaviour) => states.Find(s => s.name == state).behaviours.Add(behaviour);
 
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
+        /// <summary>No state here reads parameters, so it keeps none.</summary>
+        public void SetBool(string name, bool value) { }
 
         internal override void DoEnable() { if (states.Count > 0) Enter(states[0]); }
         internal override void DoDisable() => current = null;
@@ -124,14 +114,8 @@ namespace UnityEngine
                 var m = MonoBehaviour.FindMethod(mb.GetType(), e.functionName, true);
                 if (m is null) continue;
                 var ps = m.GetParameters();
-                object arg = null;
-                if (ps.Length == 1)
-                {
-                    var pt = ps[0].ParameterType;
-                    arg = pt == typeof(string) ? e.stringParameter : pt == typeof(int) ? e.intParameter
-                        : pt == typeof(float) ? e.floatParameter : pt == typeof(AnimationEvent) ? e : null;
-                }
-                EngineHost.Invoke(m, mb, ps.Length == 1 ? new[] { arg } : null);
+                // No event here carries a parameter: a one-parameter method gets the event itself or a default.
+                EngineHost.Invoke(m, mb, ps.Length == 1 ? new object[] { ps[0].ParameterType == typeof(AnimationEvent) ? e : null } : null);
             }
         }
     }
@@ -139,25 +123,16 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
+    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class MultilineAttribute : Attribute
-    {
-        public readonly int lines;
-        public MultilineAttribute() : this(3) { }
-        public MultilineAttribute(int lines) { this.lines = lines; }
-    }
+    public sealed class MultilineAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the frame loop and host API (EngineHost), Time, Screen, Display, Input, Application, Debug, GUILayout.
+// Stand-in for the Unity engine (UnityEngine): the frame loop and host API (EngineHost), Time, Screen, Display, Input, Debug, GUILayout.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -195,26 +195,15 @@ namespace UnityEngine
             var data = new PointerEventData();
             Dispatch<IBeginDragHandler>(handler, data, (h, d) => h.OnBeginDrag(d), false);
             data.delta = delta;
-            data.position = data.position + delta;
             Dispatch<IDragHandler>(handler, data, (h, d) => h.OnDrag(d), false);
             data.delta = Vector2.zero;
             Dispatch<IEndDragHandler>(handler, data, (h, d) => h.OnEndDrag(d), false);
             return handler;
         }
 
-        // A CanvasGroup with blocksRaycasts off, an inactive object or a Blocker keeps pointer events from its objects.
+        // An inactive object or a Blocker keeps pointer events from its objects.
         static bool Reachable(GameObject target) =>
-            target is not null && !target.destroyed && target.activeInHierarchy && Raycastable(target.transform) && Blocker(target) is null;
-
-        static bool Raycastable(Transform t)
-        {
-            for (; t is not null; t = t.parent)
-            {
-                var g = t.gameObject.GetComponent<CanvasGroup>();
-                if (g is not null && g.enabled && !g.blocksRaycasts) return false;
-            }
-            return true;
-        }
+            target is not null && !target.destroyed && target.activeInHierarchy && Blocker(target) is null;
 
         // As Unity's UI raycast: an active raycast-target Graphic that covers the screen (it and each parent up to its
         // canvas stretched over their parent, the safe-area panel counted as stretched) and is drawn above the target
@@ -226,7 +215,7 @@ namespace UnityEngine
             var targetCanvas = CanvasOf(target.transform);
             foreach (var b in behaviours)
             {
-                if (b is not UI.Graphic g || b.destroyed || !g.raycastTarget || !g.isActiveAndEnabled || !Raycastable(g.transform)) continue;
+                if (b is not UI.Graphic g || b.destroyed || !g.raycastTarget || !g.isActiveAndEnabled) continue;
                 var canvas = CoveredCanvas(g.transform);
                 if (canvas is null || IsAncestor(g.transform, target.transform) || IsAncestor(target.transform, g.transform)) continue;
                 int layer = Layer(canvas), targetLayer = Layer(targetCanvas);
@@ -491,11 +480,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
     }
 
-    public static class Application
-    {
-        public static bool isPlaying => true;
-    }
-
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine("[Log] " + message);
@@ -504,10 +488,8 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Console.Out.WriteLine("[Exception] " + exception);
     }
 
-    public sealed class GUILayoutOption { }
-
     public static class GUILayout
     {
-        public static void Label(string text, params GUILayoutOption[] options) => EngineHost.GuiLabels.Add(text);
+        public static void Label(string text) => EngineHost.GuiLabels.Add(text);
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine.Events
         [SerializeField] List<UnityAction> m_Listeners = new List<UnityAction>();
         List<UnityAction> Listeners => m_Listeners ??= new List<UnityAction>();
         public void AddListener(UnityAction call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction call) => Listeners.Remove(call);
-        public void RemoveAllListeners() => Listeners.Clear();
         public void Invoke()
         {
             foreach (var l in Listeners.ToArray()) l();
@@ -29,8 +27,6 @@ namespace UnityEngine.Events
         [SerializeField] List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
         List<UnityAction<T0>> Listeners => m_Listeners ??= new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Listeners.Remove(call);
-        public void RemoveAllListeners() => Listeners.Clear();
         public void Invoke(T0 arg0)
         {
             foreach (var l in Listeners.ToArray()) l(arg0);

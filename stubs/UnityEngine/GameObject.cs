@@ -204,12 +204,6 @@ namespace UnityEngine
             foreach (var ch in children.ToArray()) ch.SetParentCore(null, true);
         }
 
-        public void SetAsLastSibling()
-        {
-            if (parentT is not null) { parentT.children.Remove(this); parentT.children.Add(this); }
-            else if (EngineHost.objects.Remove(gameObject)) EngineHost.objects.Add(gameObject);
-        }
-
         public Transform Find(string n)
         {
             var t = this;

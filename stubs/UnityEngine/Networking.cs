@@ -18,8 +18,6 @@ namespace UnityEngine.Networking
         volatile bool m_Aborted;
         CancellationTokenSource m_Cancel;
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -27,9 +25,7 @@ namespace UnityEngine.Networking
         }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest GetAssetBundle(string uri) => GetAssetBundle(uri, 0u);
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc) =>
-            new UnityWebRequest(uri, "GET", new DownloadHandlerAssetBundle(uri, crc), null);
+        public static UnityWebRequest GetAssetBundle(string uri) => GetAssetBundle(uri, default, 0u);
         public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc) =>
             new UnityWebRequest(uri, "GET", new DownloadHandlerAssetBundle(uri, hash, crc), null);
 
@@ -135,11 +131,10 @@ namespace UnityEngine.Networking
         public override bool isDone => webRequest.isDone;
     }
 
-    public class UploadHandler : IDisposable
+    public class UploadHandler
     {
         public byte[] data { get; protected set; }
         public string contentType { get; set; }
-        public void Dispose() { }
     }
 
     public sealed class UploadHandlerRaw : UploadHandler
@@ -147,22 +142,18 @@ namespace UnityEngine.Networking
         public UploadHandlerRaw(byte[] data) { this.data = data; }
     }
 
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         protected DownloadHandler() { }
         public byte[] data { get; private set; }
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
-        public bool isDone { get; private set; }
 
         /// <summary>Called off the main thread with the whole body; returns an error message if the data cannot be used.</summary>
         internal virtual string Receive(byte[] body, bool success)
         {
             data = body;
-            isDone = true;
             return null;
         }
-
-        public void Dispose() { }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
@@ -173,7 +164,6 @@ namespace UnityEngine.Networking
         AssetBundleData m_Parsed;
         AssetBundle m_Bundle;
 
-        public DownloadHandlerAssetBundle(string url, uint crc) { m_Url = url; }
         public DownloadHandlerAssetBundle(string url, Hash128 hash, uint crc) { m_Url = url; }
 
         internal override string Receive(byte[] body, bool success)

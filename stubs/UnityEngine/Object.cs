@@ -22,7 +22,7 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o ? this == o : false;
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-        // Unity's rule: a destroyed object compares equal to null and converts to false.
+        // Unity's rule: a destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b)
         {
             if (a is null && b is null) return true;
@@ -31,18 +31,16 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o is not null && !o.destroyed;
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
             => (T)Cloner.Clone(original, parent, position);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (obj is null || obj.destroyed) return;
-            EngineHost.pendingDestroy.Add((obj, t > 0f ? Time.time + t : -1.0));
+            EngineHost.pendingDestroy.Add((obj, -1.0));
         }
 
         public static void DontDestroyOnLoad(Object target)

@@ -33,11 +33,9 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
         static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-
-        public static string Root { get => root; set { root = value; ClearCache(); } }
 
         // Host API: Load<GameObject>(path) builds the prefab once and keeps it as an asset.
         public static void RegisterPrefab(string path, Func<GameObject> build) => prefabs[path] = build;

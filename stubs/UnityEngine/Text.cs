@@ -9,24 +9,16 @@ namespace UnityEngine
     /// <summary>A font placeholder; it has no glyphs.</summary>
     public class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
     }
 
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Color color;
-        public Vector2 uv0;
-
-        public static UIVertex simpleVert => new UIVertex { normal = Vector3.back, color = Color.white };
     }
 
     public struct TextGenerationSettings
     {
-        public Font font;
-        public Color color;
         public int fontSize;
         public TextAnchor textAnchor;
         public Vector2 generationExtents;
@@ -55,17 +47,19 @@ namespace UnityEngine
             float x = xMin, y = top;
             for (var l = 0; l < lines.Length; l++)
             {
-                if (l > 0) AddQuad(x, y - size, x, y - size, settings.color);
+                if (l > 0) AddQuad(x, y - size, x, y - size);
                 x = xMin + (w - lines[l].Length * size) * anchor.x;
                 y = top - l * size;
-                foreach (var _ in lines[l]) { AddQuad(x, y - size, x + size, y, settings.color); x += size; }
+                foreach (var _ in lines[l]) { AddQuad(x, y - size, x + size, y); x += size; }
             }
-            AddQuad(x, y - size, x, y - size, settings.color);
+            AddQuad(x, y - size, x, y - size);
             return true;
         }
 
-        void AddQuad(float x0, float y0, float x1, float y1, Color color) =>
-            m_Verts.AddRange(UI.VertexHelper.Quad(x0, y0, x1, y1, color));
+        void AddQuad(float x0, float y0, float x1, float y1)
+        {
+            foreach (var (x, y) in new[] { (x0, y1), (x1, y1), (x1, y0), (x0, y0) }) m_Verts.Add(new UIVertex { position = new Vector3(x, y) });
+        }
     }
 }
 
@@ -115,33 +109,11 @@ namespace UnityEngine.UI
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings
         {
-            font = m_Font, color = color, fontSize = m_FontSize, textAnchor = m_Alignment,
+            fontSize = m_FontSize, textAnchor = m_Alignment,
             generationExtents = extents, pivot = rectTransform != null ? rectTransform.pivot : new Vector2(0.5f, 0.5f),
         };
 
         public static Vector2 GetTextAnchorPivot(TextAnchor anchor) =>
             new Vector2((int)anchor % 3 * 0.5f, 1f - (int)anchor / 3 * 0.5f);
-
-        /// <summary>Emits the generator's quads, less its last (end) quad, in rect space.</summary>
-        protected override void OnPopulateMesh(VertexHelper toFill)
-        {
-            toFill.Clear();
-            if (font == null || rectTransform == null) return;
-            m_DisableFontTextureRebuiltCallback = true;
-            var rect = rectTransform.rect;
-            cachedTextGenerator.Populate(text, GetGenerationSettings(rect.size));
-            var pivot = GetTextAnchorPivot(alignment);
-            var refPoint = new Vector2(Mathf.Lerp(rect.xMin, rect.xMax, pivot.x), Mathf.Lerp(rect.yMin, rect.yMax, pivot.y));
-            var offset = PixelAdjustPoint(refPoint) - refPoint;
-            var verts = cachedTextGenerator.verts;
-            var quad = new UIVertex[4];
-            for (var i = 0; i < verts.Count - 4; i++)
-            {
-                quad[i & 3] = verts[i];
-                quad[i & 3].position = verts[i].position / pixelsPerUnit + new Vector3(offset.x, offset.y, 0f);
-                if ((i & 3) == 3) toFill.AddUIVertexQuad(quad);
-            }
-            m_DisableFontTextureRebuiltCallback = false;
-        }
     }
 }

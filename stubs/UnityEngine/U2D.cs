@@ -3,8 +3,6 @@ namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        public SpriteAtlas() { }
-
         /// <summary>Like Unity, a new Sprite object on each call; here a blank placeholder named name.</summary>
         public Sprite GetSprite(string name) => name == null ? null : new Sprite { name = name };
     }

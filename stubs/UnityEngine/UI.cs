@@ -48,14 +48,8 @@ namespace UnityEngine.UI
             SetVerticesDirty();
         }
 
-        /// <summary>One quad over the rect in the graphic's color.</summary>
-        protected virtual void OnPopulateMesh(VertexHelper vh)
-        {
-            vh.Clear();
-            if (rectTransform == null) return;
-            var r = rectTransform.rect;
-            vh.AddUIVertexQuad(VertexHelper.Quad(r.xMin, r.yMin, r.xMax, r.yMax, color));
-        }
+        /// <summary>Nothing is drawn here, so a plain graphic emits nothing.</summary>
+        protected virtual void OnPopulateMesh(VertexHelper vh) { }
 
         static void RebuildDirty()
         {
@@ -110,31 +104,22 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
-        [SerializeField] float m_MinValue;
-        [SerializeField] float m_MaxValue = 1f;
-        [SerializeField] bool m_WholeNumbers;
         [SerializeField] float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
-        /// <summary>Clamped to minValue..maxValue; a change runs the onValueChanged listeners.</summary>
+        /// <summary>Clamped to 0..1 (Unity's default range); a change runs the onValueChanged listeners.</summary>
         public float value
         {
-            get => m_WholeNumbers ? (float)Math.Round(m_Value) : m_Value;
-            set => Set(value);
-        }
-
-        void Set(float input)
-        {
-            var v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = (float)Math.Round(v);
-            if (m_Value == v) return;
-            m_Value = v;
-            m_OnValueChanged.Invoke(v);
+            get => m_Value;
+            set
+            {
+                var v = Mathf.Clamp01(value);
+                if (m_Value == v) return;
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
         }
     }
 
@@ -159,8 +144,7 @@ namespace UnityEngine.UI
         [SerializeField] RectTransform m_Viewport;
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
-        [SerializeField] bool m_Inertia = true;
-        [SerializeField] float m_DecelerationRate = 0.135f;
+        const float DecelerationRate = 0.135f; // Unity's default
         Vector2 m_Velocity;
         bool m_Dragging;
 
@@ -168,8 +152,6 @@ namespace UnityEngine.UI
         public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
-        public bool inertia { get => m_Inertia; set => m_Inertia = value; }
-        public float decelerationRate { get => m_DecelerationRate; set => m_DecelerationRate = value; }
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
@@ -188,18 +170,18 @@ namespace UnityEngine.UI
             if (!m_Vertical) delta.y = 0f;
             m_Content.anchoredPosition += delta;
             var dt = Time.deltaTime;
-            if (m_Inertia && dt > 0f) m_Velocity = Vector2.Lerp(m_Velocity, delta / dt, dt * 10f);
+            if (dt > 0f) m_Velocity = Vector2.Lerp(m_Velocity, delta / dt, dt * 10f);
         }
 
         public virtual void OnEndDrag(PointerEventData eventData) => m_Dragging = false;
 
-        /// <summary>After release the content coasts, slowing by decelerationRate per second. On an axis where the content is
+        /// <summary>After release the content coasts, slowing by DecelerationRate per second. On an axis where the content is
         /// larger than the view (viewport, else this rect), it is then kept covering the view, like Unity's elastic movement at rest.</summary>
         protected virtual void LateUpdate()
         {
             if (m_Content == null || m_Dragging) return;
             var dt = Time.deltaTime;
-            var v = m_Inertia ? m_Velocity * Mathf.Pow(m_DecelerationRate, dt) : Vector2.zero;
+            var v = m_Velocity * Mathf.Pow(DecelerationRate, dt);
             if (Math.Abs(v.x) < 1f) v.x = 0f;
             if (Math.Abs(v.y) < 1f) v.y = 0f;
             var move = v * dt;
@@ -237,7 +219,7 @@ namespace UnityEngine.UI
 
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+        public enum ScreenMatchMode { MatchWidthOrHeight }
 
         [SerializeField] ScreenMatchMode m_ScreenMatchMode;
         [SerializeField] float m_MatchWidthOrHeight;
@@ -245,30 +227,10 @@ namespace UnityEngine.UI
         public float matchWidthOrHeight { get => m_MatchWidthOrHeight; set => m_MatchWidthOrHeight = value; }
     }
 
-    /// <summary>Collects the quads a graphic emits; read them back with currentVertCount / PopulateUIVertex.</summary>
+    /// <summary>Takes the quads a graphic emits; nothing here draws them, so it keeps none.</summary>
     public class VertexHelper
     {
-        readonly List<UIVertex> m_Verts = new List<UIVertex>();
-
-        public int currentVertCount => m_Verts.Count;
-
-        public void Clear() => m_Verts.Clear();
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            for (var i = 0; i < 4; i++) m_Verts.Add(verts[i]);
-        }
-        public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = m_Verts[i];
-
-        internal static UIVertex[] Quad(float xMin, float yMin, float xMax, float yMax, Color color)
-        {
-            var q = new UIVertex[4];
-            for (var i = 0; i < 4; i++) q[i] = UIVertex.simpleVert;
-            q[0].position = new Vector3(xMin, yMax); q[0].uv0 = new Vector2(0f, 1f);
-            q[1].position = new Vector3(xMax, yMax); q[1].uv0 = new Vector2(1f, 1f);
-            q[2].position = new Vector3(xMax, yMin); q[2].uv0 = new Vector2(1f, 0f);
-            q[3].position = new Vector3(xMin, yMin); q[3].uv0 = new Vector2(0f, 0f);
-            for (var i = 0; i < 4; i++) q[i].color = color;
-            return q;
-        }
+        public void Clear() { }
+        public void AddUIVertexQuad(UIVertex[] verts) { }
     }
 }
