@@ -16,15 +16,7 @@ public static class CommonPrefabs
             return modal.gameObject;
         });
 
-        Prefabs.Register(Define.MODAL_PATH + Define.COMMON_YES_NO_MODAL, () =>
-        {
-            var modal = B.Modal<CommonYesNoModal>(Define.COMMON_YES_NO_MODAL, out var panel);
-            B.Set(modal, "title", B.Text("Title", panel));
-            B.Set(modal, "mainText", B.Text("Message", panel));
-            B.Set(modal, "yesButton", B.Button("YesButton", panel, "button_yes"));
-            B.Set(modal, "noButton", B.Button("NoButton", panel, "button_no"));
-            return modal.gameObject;
-        });
+        Prefabs.Register(Define.MODAL_PATH + Define.COMMON_YES_NO_MODAL, () => YesNoModal(Define.COMMON_YES_NO_MODAL));
 
         // NetworkController shows it as it is when the server can't be reached: the words are the prefab's own.
         Prefabs.Register(Define.MODAL_PATH + "ContinueModal", () =>
@@ -36,5 +28,16 @@ public static class CommonPrefabs
             B.Set(modal, "finishButton", B.Button("FinishButton", panel, "button_finish"));
             return modal.gameObject;
         });
+    }
+
+    /// <summary>A CommonYesNoModal whose title and message the caller sets.</summary>
+    public static GameObject YesNoModal(string name)
+    {
+        var modal = B.Modal<CommonYesNoModal>(name, out var panel);
+        B.Set(modal, "title", B.Text("Title", panel));
+        B.Set(modal, "mainText", B.Text("Message", panel));
+        B.Set(modal, "yesButton", B.Button("YesButton", panel, "button_yes"));
+        B.Set(modal, "noButton", B.Button("NoButton", panel, "button_no"));
+        return modal.gameObject;
     }
 }

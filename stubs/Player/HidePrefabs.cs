@@ -70,15 +70,7 @@ public static class HidePrefabs
         });
 
         // The yes/no modal that offers the rewarded ad after a lost battle (GameModalGenerator sets its words).
-        Prefabs.Register("Prefabs/ChanceModal", () =>
-        {
-            var modal = B.Modal<CommonYesNoModal>("ChanceModal", out var panel);
-            B.Set(modal, "title", B.Text("Title", panel));
-            B.Set(modal, "mainText", B.Text("Message", panel));
-            B.Set(modal, "yesButton", B.Button("YesButton", panel, "button_yes"));
-            B.Set(modal, "noButton", B.Button("NoButton", panel, "button_no"));
-            return modal.gameObject;
-        });
+        Prefabs.Register("Prefabs/ChanceModal", () => CommonPrefabs.YesNoModal("ChanceModal"));
     }
 
     // The swipe game: the area to rub (swipes, and press/release for the guide), the dust turning in the drum,
