@@ -10,9 +10,9 @@ public static class UnityAdsController
     /// </summary>
     public static void ShowRewardedAd(Action<ShowResult> endCallback)
     {
-        // When no ad is ready, endCallback is never invoked.
         if (Advertisement.IsReady("rewardedVideo") == false)
         {
+            endCallback(ShowResult.Failed);
             return;
         }
 

@@ -222,6 +222,10 @@ namespace ToyBox.Tests
             Assert.Equal("広告が中断されました。\n広告は最後までご視聴いただく必要があります。", Text("CommonMessageModal(Clone)/Panel/Message"));
             Run("tap CommonMessageModal(Clone)/Panel/CloseButton", "ads Failed", "tap ChanceModal(Clone)/Panel/YesButton");
             Assert.Equal("広告エラーが発生しました。\n再試行してください。", Text("CommonMessageModal(Clone)/Panel/Message"));
+            // no ad ready: the same message, and the ad curtain comes down
+            Run("tap CommonMessageModal(Clone)/Panel/CloseButton", "ads NotReady", "tap ChanceModal(Clone)/Panel/YesButton");
+            Assert.Equal("広告エラーが発生しました。\n再試行してください。", Text("CommonMessageModal(Clone)/Panel/Message"));
+            Assert.False(Shown("Canvas/SafeArea/AdsCurtain"));
             Run("tap CommonMessageModal(Clone)/Panel/CloseButton", "ads Finished", "tap ChanceModal(Clone)/Panel/YesButton", "wait 0.5");
             Assert.True(Shown("Canvas/SafeArea/SearchFinishAnimation"));
             Player.Execute("wait 1.5");
