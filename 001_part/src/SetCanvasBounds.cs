@@ -35,14 +35,13 @@ public partial class SetCanvasBounds : MonoBehaviour
 
     private void ApplySafeArea(Rect area)
     {
-        var defaultDisplay = Display.displays[0];
-        Vector2Int screenSize = new Vector2Int(defaultDisplay.systemWidth, defaultDisplay.systemHeight);
+        Vector2Int screenSize = new Vector2Int(Screen.width, Screen.height);
 
 
         Vector2 anchorMin = area.position;
         Vector2 anchorMax = area.position + area.size;
 
-        // Dividing by the display's pixel size turns the safe-area rectangle into 0..1 anchors; a
+        // Dividing by the screen's pixel size turns the safe-area rectangle into 0..1 anchors; a
         // full 1080x2340 area gives anchors (0,0) to (1,1).
         anchorMin.x /= screenSize.x;
         anchorMin.y /= screenSize.y;

@@ -62,11 +62,11 @@ public class AccessContainer {
         {
             var commonDictionary = result["common"] as Dictionary<string, object>;
 
-            // Any code other than the string "200" counts as a failure. The error callback runs
-            // before the network-level error handler.
+            // Any code other than the string "200" counts as a failure. The error callback, when
+            // set, runs before the network-level error handler.
             if (commonDictionary["code"].ToString() != "200")
             {
-                container.errorCallBack(response, container.args);
+                container.errorCallBack?.Invoke(response, container.args);
 
                 NetworkController.Instance.OnNetWorkErrorDetected(commonDictionary["code"].ToString());
             }

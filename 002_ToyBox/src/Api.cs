@@ -128,8 +128,7 @@ public class Api
                 string userStage = dic["stage"].ToString();
                 var userStageNum = int.Parse(userStage);
 
-                // Without a chara key, userTitleData keeps its previous value, even though the
-                // callback still runs.
+                // Without a chara key, the title data holds the stage and no characters.
                 if (dic.ContainsKey("chara"))
                 {
                     var charaData = dic["chara"] as List<object>;
@@ -141,8 +140,8 @@ public class Api
                     {
                         charaIdSet.Add(int.Parse(id));
                     }
-                    Singleton<UserData>.Instance.userTitleData = new UserTitleData(userStageNum, charaIdSet);
                 }
+                Singleton<UserData>.Instance.userTitleData = new UserTitleData(userStageNum, charaIdSet);
 
                 if (successCB != null)
                     successCB();

@@ -90,9 +90,12 @@ public class CharaDatailsModal : ModalController
         // must be valid in both.
         charaID = id;
         charaName.text = name;
-        // Clears the size text and sets a new sprite, but nowSizeButtonNum, the image size and the
-        // button colours keep their last state.
+        // Clears the size text and puts the size state, image size and button colours back to
+        // their defaults.
         charaSize.text = string.Empty;
+        nowSizeButtonNum = SizeButtonNum.Average;
+        charaImage.rectTransform.sizeDelta = defaultSize;
+        ButtonColorChange(activeColor, activeColor);
         // The room name comes from the stage number stored on the character's data.
         roomName.text = ScriptableObjectBase<GameStageData>.Instance.GetStageInfo(CharacterData.Instance.charaDatas[id].stageNum).StageName;
 

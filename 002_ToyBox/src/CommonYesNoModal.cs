@@ -14,7 +14,8 @@ public class CommonYesNoModal : CommonMessageModal
     UIButton noButton;
 
     /// <summary>
-    /// Stays false unless Yes was pressed, which matters if the window closes some other way.
+    /// Reset on each open, then stays false unless Yes was pressed, which matters if the window
+    /// closes some other way.
     /// </summary>
     bool result;
 
@@ -22,6 +23,8 @@ public class CommonYesNoModal : CommonMessageModal
 
     protected override void OnBeforeOpen()
     {
+        result = false;
+
         if (yesButton != null)
         {
             yesButton.Initialize(new ButtonAction(ButtonEventTrigger.OnClick, () => OnButtonClick(true)));

@@ -67,7 +67,7 @@ public class ConnectContainer {
     public static string CreateToken(int tokenLength = 32)
     {
             var randomBytes = new byte[tokenLength];
-            var rng = new RNGCryptoServiceProvider();
+            using var rng = new RNGCryptoServiceProvider();
             rng.GetBytes(randomBytes);
 
             var buffer = new System.Text.StringBuilder();

@@ -70,8 +70,11 @@ public class CountDownText : MonoBehaviour
         onComplete = onCompleteCB;
         onDecreased = onDecreasedCB;
 
-        // Calling this again without stopping first leaves the old coroutine running, and it
-        // counts too.
+        // A countdown still running is stopped first, so only one coroutine counts.
+        if (coroutine != null)
+        {
+            StopCoroutine(coroutine);
+        }
         coroutine = StartCoroutine(OnCountDownCoroutine());
     }
 

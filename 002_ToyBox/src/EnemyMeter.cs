@@ -142,6 +142,7 @@ public class EnemyMeter : MonoBehaviour
 		// Unlike AddGauge this sets the fill at once and calls back at once, even when already at
 		// the maximum.
 		this.CurrentGaugeCount = gaugeCount;
+		this.gaugeImage.DOKill();
 		this.gaugeImage.fillAmount = GAUGE_INTERVAL * this.CurrentGaugeCount;
 
 		if (onFinished != null)

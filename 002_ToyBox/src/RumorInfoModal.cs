@@ -27,11 +27,7 @@ public class RumorInfoModal : ModalController
     {
         this.createRumorModal = createRumorModal;
         this.tips_1 = tips_1;
-        // A null second tip leaves the field as it was, so on a first Initialize it stays null.
-        if (tips_2 != null)
-        {
-            this.tips_2 = tips_2;
-        }
+        this.tips_2 = tips_2;
         this.rarity = rarity;
     }
 

@@ -103,6 +103,8 @@ namespace GameServer
 
         object Title(User u)
         {
+            // A user owning no character gets no "chara" key (Api.CallGetUserNowState reads it only when present).
+            if (u.Charas.Count == 0) return new { stage = u.TitleStage };
             return new { stage = u.TitleStage, chara = u.Charas.Keys.Select(id => id.ToString()).ToList() };
         }
 

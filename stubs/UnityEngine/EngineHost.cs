@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the frame loop and host API (EngineHost), Time, Screen, Display, Input, Debug, GUILayout.
+// Stand-in for the Unity engine (UnityEngine): the frame loop and host API (EngineHost), Time, Screen, Input, Debug, GUILayout.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -466,13 +466,6 @@ namespace UnityEngine
         public static int width => EngineHost.screenWidth;
         public static int height => EngineHost.screenHeight;
         public static Rect safeArea => EngineHost.safeArea;
-    }
-
-    public class Display
-    {
-        public static Display[] displays { get; } = { new Display() };
-        public int systemWidth => Screen.width;
-        public int systemHeight => Screen.height;
     }
 
     public static class Input

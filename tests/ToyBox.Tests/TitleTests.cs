@@ -53,6 +53,10 @@ namespace ToyBox.Tests
         [Fact]
         public void Returning_player_sees_the_title_state_and_a_tap_goes_on_as_the_tutorial_flag_says()
         {
+            TestServer.StartPlayer(TestServer.NewUser().prefs); // owning no character yet, the title state comes without "chara"
+            Player.Execute("wait 5");
+            Assert.Contains(TapArea + " image:- [button]", Player.Screen());
+
             var (prefs, _, token) = TestServer.NewUser();
             TestServer.Post("search/searchresult", JsonSerializer.Serialize(new { auth_token = token, stage_id = 1, chara_id = 103, chara_size = 40 }));
             TestServer.Post("user/updatetutorialflag", JsonSerializer.Serialize(new { auth_token = token }));
