@@ -7,7 +7,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 player=stubs/Player/bin/Debug/net10.0/Player.dll
 server=stubs/GameServer/bin/Debug/net10.0/GameServer.dll
-if [ ! -f "$player" ] || [ ! -f "$server" ] || [ -n "$(find 001_part 002_ToyBox stubs -newer "$player" \( -name '*.cs' -o -name '*.csproj' -o -name '*.json' \) -not -path '*/bin/*' -not -path '*/obj/*' | head -1)" ]; then
+if [ ! -f "$player" ] || [ ! -f "$server" ] || [ -n "$(find ToyBox stubs -newer "$player" \( -name '*.cs' -o -name '*.csproj' -o -name '*.json' \) -not -path '*/bin/*' -not -path '*/obj/*' | head -1)" ]; then
   dotnet build ToyBox.sln -v q -nologo >&2
 fi
 listening() { (echo >"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
