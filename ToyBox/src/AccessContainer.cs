@@ -26,7 +26,6 @@ public class AccessContainer {
 
     public virtual string GetRequestFormat() {
 
-        var str = string.Empty;
         var commonDic = new Dictionary<string, object>();
 
         //finalDicにargParamsを追加
@@ -41,7 +40,7 @@ public class AccessContainer {
         }
         finalDic.Add("common", commonDic);
 
-        str = Json.Serialize(finalDic);
+        var str = Json.Serialize(finalDic);
 
         UnityEngine.Debug.Log("HTTP通信(RequestFormat):" + container.url);
 

@@ -128,7 +128,7 @@ public class CharaDatailsModal : ModalController
 
                 // Maps size in mm to pixels, for example max_size 100 gives 414.8 + 46 = 460.8,
                 // and 0 gives 46.
-                imageValue = 414.8f * ((float)Singleton<UserData>.Instance.userCollectionData[charaID].max_size / 100) + 46;
+                imageValue = Define.CHARACTER_MAX_TEXTURE_SIZE * ((float)Singleton<UserData>.Instance.userCollectionData[charaID].max_size / Define.CHARACTER_MAX_SIZE) + Define.CHARACTER_MIN_TEXTURE_SIZE;
                 charaImage.rectTransform.sizeDelta = new Vector2(imageValue, imageValue);
                 break;
 
@@ -153,7 +153,7 @@ public class CharaDatailsModal : ModalController
 
                 nowSizeButtonNum = SizeButtonNum.Big;
 
-                imageValue = 414.8f * ((float)Singleton<UserData>.Instance.userCollectionData[charaID].max_size / 100) + 46;
+                imageValue = Define.CHARACTER_MAX_TEXTURE_SIZE * ((float)Singleton<UserData>.Instance.userCollectionData[charaID].max_size / Define.CHARACTER_MAX_SIZE) + Define.CHARACTER_MIN_TEXTURE_SIZE;
 
                 charaImage.rectTransform.sizeDelta = new Vector2(imageValue, imageValue);
                 break;
@@ -182,7 +182,7 @@ public class CharaDatailsModal : ModalController
                 nowSizeButtonNum = SizeButtonNum.Small;
 
                 // Same mapping as the big size, for example min_size 50 gives 207.4 + 46 = 253.4.
-                imageValue = 414.8f * ((float)Singleton<UserData>.Instance.userCollectionData[charaID].min_size / 100) + 46;
+                imageValue = Define.CHARACTER_MAX_TEXTURE_SIZE * ((float)Singleton<UserData>.Instance.userCollectionData[charaID].min_size / Define.CHARACTER_MAX_SIZE) + Define.CHARACTER_MIN_TEXTURE_SIZE;
 
                 charaImage.rectTransform.sizeDelta = new Vector2(imageValue, imageValue);
                 break;
@@ -195,7 +195,7 @@ public class CharaDatailsModal : ModalController
                 ButtonColorChange(inactiveColor, activeColor);
 
                 nowSizeButtonNum = SizeButtonNum.Small;
-                imageValue = 414.8f * ((float)Singleton<UserData>.Instance.userCollectionData[charaID].min_size / 100) + 46; ;
+                imageValue = Define.CHARACTER_MAX_TEXTURE_SIZE * ((float)Singleton<UserData>.Instance.userCollectionData[charaID].min_size / Define.CHARACTER_MAX_SIZE) + Define.CHARACTER_MIN_TEXTURE_SIZE;
                 charaImage.rectTransform.sizeDelta = new Vector2(imageValue, imageValue);
                 break;
 

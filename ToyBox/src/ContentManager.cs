@@ -117,7 +117,7 @@ public class ContentManager : MonoBehaviour
         }
 
         //コンプ率
-        compText.text = userCompCharaNum.ToString() + "/" + Singleton<UserData>.Instance.userCollectionData.Count.ToString(); ;
+        compText.text = userCompCharaNum.ToString() + "/" + Singleton<UserData>.Instance.userCollectionData.Count.ToString();
     }
 
     /// <summary>
@@ -176,7 +176,7 @@ public class ContentManager : MonoBehaviour
             {
                 userCompCharaNum += CreateNode(i, Singleton<UserData>.Instance.userCollectionData[i].m_chara_id % MAX_CHARCTER_NUM);
             }
-            compText.text = userCompCharaNum.ToString() + "/" + Singleton<UserData>.Instance.userCollectionData.Count.ToString(); ;
+            compText.text = userCompCharaNum.ToString() + "/" + Singleton<UserData>.Instance.userCollectionData.Count.ToString();
 
             //現在のステージ値を変更
             nowFilterNum = FilterNum.All;

@@ -58,7 +58,7 @@ public class HideModeBanner : BannerController
         {
             // Before OnAfterOpen, maxRemainingValue is 0, which is why the isStart guard is
             // needed.
-            float meterRate = (float)hideMeter.RemainingValue / (float)maxRemainingValue;
+            float meterRate = (float)hideMeter.RemainingValue / maxRemainingValue;
             for (int i = 0; i < hideModeCharaControllers.Length; ++i)
             {
                 hideModeCharaControllers[i].Move(meterRate);

@@ -20,7 +20,7 @@ public class MeterFreezeModal : ModalController
     protected override void OnBeforeOpen()
     {
         //ステージIDから、ボスの画像の取得
-        EnemyData.EnemyInfo search = ScriptableObjectBase<EnemyData>.Instance.GetEnemyInfoFromStageId( stageId );
-        modalBossImage.sprite = search.FreezeLabelSprite;
+        EnemyData.EnemyInfo enemyInfo = ScriptableObjectBase<EnemyData>.Instance.GetEnemyInfoFromStageId( stageId );
+        modalBossImage.sprite = enemyInfo.FreezeLabelSprite;
     }
 }

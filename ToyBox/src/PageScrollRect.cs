@@ -24,9 +24,9 @@ public class PageScrollRect : ScrollRect{
 				base.Awake();
 
 				// 1ページの幅を取得
-				var rectWidth = content.GetComponent<GridLayoutGroup>();
+				var gridLayoutGroup = content.GetComponent<GridLayoutGroup>();
 				// One page is one grid cell plus the spacing, as both come from the content grid.
-				pageWidth = rectWidth.cellSize.x + rectWidth.spacing.x;
+				pageWidth = gridLayoutGroup.cellSize.x + gridLayoutGroup.spacing.x;
 				draging = false;
 		}
 

@@ -134,9 +134,9 @@ public class RoomManager : MonoBehaviour
         roomModel.AddVictoryCount(1);
         currentVictoryCount++;
 
-        if (currentVictoryCount > 999999)
+        if (currentVictoryCount > Define.MAX_VICTORY_COUNT)
         {
-            currentVictoryCount = 999999;
+            currentVictoryCount = Define.MAX_VICTORY_COUNT;
         }
     }
 

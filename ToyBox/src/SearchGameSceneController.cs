@@ -105,7 +105,7 @@ public class SearchGameSceneController : SceneController
             gameController.isMeterFreeze = true;
             // A win freezes the meter for 7 searches. FreezeMeter counts this down, shows the
             // alert at 4 and revives the enemy at 1.
-            gameController.enemyMeterInfo.enemyMeter.CurrentFreezeConut = 7;
+            gameController.enemyMeterInfo.enemyMeter.CurrentFreezeConut = EnemyMeter.MAX_FREEZE_COUNT;
             gameController.SetFreezeMode(gameController.enemyMeterInfo.enemyMeter.CurrentFreezeConut);
             // This is persisted right away so that a restart in StartUpPhase restores the freeze
             // from the same preference keys.
@@ -414,7 +414,7 @@ public class SearchGameSceneController : SceneController
             gameController.roomManager.SetCallBack(OnFurnitureSelected);
             // 28 is the top of the meter, which matches the Range on meterPower. Entering with a
             // full gauge, for example after resuming, goes straight to hide mode.
-            if (gameController.enemyMeterInfo.enemyMeter.CurrentGaugeCount >= 28)
+            if (gameController.enemyMeterInfo.enemyMeter.CurrentGaugeCount >= EnemyMeter.MAX_GAUGE_COUNT)
                 OnMeterMax();
         }
 
@@ -557,8 +557,8 @@ public class SearchGameSceneController : SceneController
                 gameController.ReturnUsualMeterGauge();
             else
             {
-                if (gameController.enemyMeterInfo.enemyMeter.CurrentFreezeConut == 1) gameController.RessurectiontMeterGauge();
-                else if (gameController.enemyMeterInfo.enemyMeter.CurrentFreezeConut == 4) gameController.RessurectionAlartMeterGauge();
+                if (gameController.enemyMeterInfo.enemyMeter.CurrentFreezeConut == EnemyMeter.RESSURECTION_METER_COUNT) gameController.RessurectiontMeterGauge();
+                else if (gameController.enemyMeterInfo.enemyMeter.CurrentFreezeConut == EnemyMeter.RESSURECTION_ALERT_COUNT) gameController.RessurectionAlartMeterGauge();
                 
                 gameController.enemyMeterInfo.enemyMeter.CurrentFreezeConut--;
                 // meterPower is set to 0 so the gauge does not rise while frozen. The previous
@@ -694,7 +694,7 @@ public class SearchGameSceneController : SceneController
         // Stores only the session delta over the server-held count, clamped to 0..999999. Example:
         // with 100 on the server, setting 150 stores 50, and setting -20 stores -100 so the total
         // reads 0.
-        set { gameBuddyCount = Mathf.Clamp(value, 0, 999999) - UserBuddyCount; buddyScoreViewer.UpdateScore(TotalBuddyCount); }}
+        set { gameBuddyCount = Mathf.Clamp(value, 0, Define.MAX_BUDDY_COUNT) - UserBuddyCount; buddyScoreViewer.UpdateScore(TotalBuddyCount); }}
 
     bool isMeterFreeze = false;
     public bool IsMeterFreeze { get { return isMeterFreeze; } set { isMeterFreeze = value; } }
@@ -754,16 +754,16 @@ public class SearchGameSceneController : SceneController
     // ゲームのローカルデータ保存に使用する計算処理
     int GetNextSimulatedCondition(FurnitureController furniture)
     {
-        int c = furniture.GetChangeCondition(conditionManager.CurrentConditionId);
+        int nextCondition = furniture.GetChangeCondition(conditionManager.CurrentConditionId);
 
-        if (conditionManager.IsKeepCondition(c))
+        if (conditionManager.IsKeepCondition(nextCondition))
         {
             // This mirrors what OnConditionTransition will do: a kept condition that runs out
             // falls back to condition 1.
             if (conditionManager.RemainingCount - 1 <= 0) return 1;
             return conditionManager.CurrentConditionId;
         }
-        return c;
+        return nextCondition;
     }
     int GetNextSimulatedRemainingCount(int nextCondition)
     {
@@ -819,7 +819,7 @@ public class SearchGameSceneController : SceneController
 
     void ResumeBattlePhase()
     {
-		enemyMeterInfo.enemyMeter.SetGaugeCount(28, null);
+		enemyMeterInfo.enemyMeter.SetGaugeCount(EnemyMeter.MAX_GAUGE_COUNT, null);
         buttons.SetStageButtonActive(false);
         PhaseTransition(new BattlePhase(this, ProtectedPlayerPrefs.GetInt("localBattleLostBuddy", 0)));
     }
@@ -944,7 +944,7 @@ public class SearchGameSceneController : SceneController
     {
         // This is the gauge distance still left to full, kept within 3..28. Example: a gauge of 27
         // gives 1, which is raised to 3.
-        int meterNum = Mathf.Clamp(28 - enemyMeterInfo.enemyMeter.CurrentGaugeCount, 3, 28);
+        int meterNum = Mathf.Clamp(EnemyMeter.MAX_GAUGE_COUNT - enemyMeterInfo.enemyMeter.CurrentGaugeCount, 3, EnemyMeter.MAX_GAUGE_COUNT);
 
         if (Singleton<UserData>.Instance.userTutorialInfo.DoneFirstHideMode) modalGenerator.PopUpHideModal(meterNum, () => { PhaseTransition(new HidePhase(this)); });
         else
@@ -996,8 +996,8 @@ public class SearchGameSceneController : SceneController
     }
     void UpdatePossessionCount(int count = 1)
     {
-        var r = Singleton<UserData>.Instance.userStatus.userPossessionRate.Find(a => a.stageId == currentStageInfo.StageId);
-        r.userCharaNum += count;
+        var possessionRate = Singleton<UserData>.Instance.userStatus.userPossessionRate.Find(a => a.stageId == currentStageInfo.StageId);
+        possessionRate.userCharaNum += count;
     }
 
     void UpdateRoomIfKeyCharacter(RewardCharacterInfo charaInfo, Action<bool> onFinished)
@@ -1015,8 +1015,8 @@ public class SearchGameSceneController : SceneController
             onFinished(true);
         });
 
-        var d = Singleton<UserData>.Instance.userStatus.keyCharaDatas.Find(a => a.keyCharaId == keyChara.CharaId);
-        d.possessionFlag = true;
+        var keyCharaData = Singleton<UserData>.Instance.userStatus.keyCharaDatas.Find(a => a.keyCharaId == keyChara.CharaId);
+        keyCharaData.possessionFlag = true;
     }
 
     // サーバーにバディ数を更新
@@ -1081,7 +1081,7 @@ public class SearchGameSceneController : SceneController
 
         // Below 4 the revive alert shows. Below 1 the freeze ends at once and the normal icon
         // comes back.
-        if (freezeRemainCount < 4)
+        if (freezeRemainCount < EnemyMeter.RESSURECTION_ALERT_COUNT)
         {
             RessurectionAlartMeterGauge();
             if(freezeRemainCount < 1)

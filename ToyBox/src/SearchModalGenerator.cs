@@ -13,9 +13,9 @@ public class SearchModalGenerator : ModalGenerator
 		public void PopUpMessageModal(string message)
 		{
 				//リソースから、モーダルを読み込んでインスタンス化する.
-				var releaseModal = this.InstantiateModal(Resources.Load("Prefabs/SearchModal") as GameObject, string.Empty) as SearchModal;
+				var searchModal = this.InstantiateModal(Resources.Load("Prefabs/SearchModal") as GameObject, string.Empty) as SearchModal;
 
 				//表示する.
-				releaseModal.Show();
+				searchModal.Show();
 		}
 }

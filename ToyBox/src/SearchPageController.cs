@@ -20,10 +20,10 @@ public class SearchPageController : MonoBehaviour {
 		}
 		
 		void Update () {
-				int beforePageIndex = pageScrollRect.GetIndex();
+				int pageIndex = pageScrollRect.GetIndex();
 				// Page indexes are 0 or negative, so negating them gives 0 to 3 to compare with
 				// the indicator number.
-				this.selectedPageNum = beforePageIndex * -1;
+				this.selectedPageNum = pageIndex * -1;
 				this.indicator.isOn = 
 						this.selectedPageNum == this.myIndicatorNum;
 		}

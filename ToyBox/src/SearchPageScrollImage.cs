@@ -19,11 +19,11 @@ public class SearchPageScrollImage : MonoBehaviour {
 		/// The value passed is the toggle's on state, so the off graphic hides when the toggle is
 		/// on.
 		/// </summary>
-		private void OnValueChanged(bool isOff)
+		private void OnValueChanged(bool isOn)
 		{
 				if (this.offGraphic != null)
 				{
-						this.offGraphic.enabled = isOff == false;
+						this.offGraphic.enabled = isOn == false;
 				}
 		}
 }

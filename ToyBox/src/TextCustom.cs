@@ -55,29 +55,29 @@ public class TextCustom : Text
         var settings = GetGenerationSettings(size);
         cachedTextGenerator.Populate(text, settings);
 
-        var rect1 = rectTransform.rect;
-        var vector21 = GetTextAnchorPivot(alignment);
-        var zero = Vector2.zero;
+        var rect = rectTransform.rect;
+        var textAnchorPivot = GetTextAnchorPivot(alignment);
+        var refPoint = Vector2.zero;
         // Pixel snapping is measured at the anchor corner and the offset is applied only when it
         // is non-zero.
-        zero.x = vector21.x == 1.0 ? rect1.xMax : rect1.xMin;
-        zero.y = vector21.y == 0.0 ? rect1.yMin : rect1.yMax;
-        var vector22 = PixelAdjustPoint(zero) - zero;
+        refPoint.x = textAnchorPivot.x == 1.0 ? rect.xMax : rect.xMin;
+        refPoint.y = textAnchorPivot.y == 0.0 ? rect.yMin : rect.yMax;
+        var roundingOffset = PixelAdjustPoint(refPoint) - refPoint;
         var verts = cachedTextGenerator.verts;
-        var num1 = 1f / pixelsPerUnit;
+        var unitsPerPixel = 1f / pixelsPerUnit;
         // The last four generator vertices, one quad, are never drawn.
         var count = verts.Count - 4;
 
         toFill.Clear();
-        if (vector22 != Vector2.zero)
+        if (roundingOffset != Vector2.zero)
         {
             for (var i = 0; i < count; ++i)
             {
                 var tempVertsIndex = i & 3;
                 m_TempVerts[tempVertsIndex] = verts[i];
-                m_TempVerts[tempVertsIndex].position *= num1;
-                m_TempVerts[tempVertsIndex].position.x += vector22.x;
-                m_TempVerts[tempVertsIndex].position.y += vector22.y;
+                m_TempVerts[tempVertsIndex].position *= unitsPerPixel;
+                m_TempVerts[tempVertsIndex].position.x += roundingOffset.x;
+                m_TempVerts[tempVertsIndex].position.y += roundingOffset.y;
                 if (tempVertsIndex == 3)
                 {
                     // Each quad is taken as one character of the swapped string, e.g. vertices 8
@@ -98,14 +98,14 @@ public class TextCustom : Text
         {
             for (var j = 0; j < count; ++j)
             {
-                var index = j & 3;
-                m_TempVerts[index] = verts[j];
-                m_TempVerts[index].position *= num1;
+                var tempVertsIndex = j & 3;
+                m_TempVerts[tempVertsIndex] = verts[j];
+                m_TempVerts[tempVertsIndex].position *= unitsPerPixel;
 
-                if (index == 3)
+                if (tempVertsIndex == 3)
                 {
-                    var i = j / 4;
-                    var isMatchTempIndex = IsMatchTempIndex(i);
+                    var index = j / 4;
+                    var isMatchTempIndex = IsMatchTempIndex(index);
 
                     if (isMatchTempIndex)
                     {
@@ -148,7 +148,6 @@ public class TextCustom : Text
             return false;
         }
 
-        var isMatchTempIndex = 0 <= System.Array.IndexOf(m_whiteSpaceIndexies, index);
-        return isMatchTempIndex;
+        return 0 <= System.Array.IndexOf(m_whiteSpaceIndexies, index);
     }
 }
